@@ -1,0 +1,12 @@
+using System.ServiceModel;
+
+namespace PrisaZa
+{
+    /// <summary>
+    /// Has no properties, so instances carry no information.
+    /// </summary>
+    public class DiscosParticao
+    {
+        public DiscosParticao() { }
+    }
+}
