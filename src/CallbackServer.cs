@@ -40,32 +40,38 @@ namespace PrisaZa
         public IService onViewerClient;
         public DuplexChannelFactory<IService> factoryService;
 
+        public static NetTcpBinding CreateBinding()
+        {
+            NetTcpBinding binding = new NetTcpBinding();
+
+            binding.OpenTimeout = TimeSpan.FromMinutes(2);
+            binding.CloseTimeout = TimeSpan.FromMinutes(2);
+            binding.SendTimeout = TimeSpan.MaxValue;
+            binding.ReceiveTimeout = TimeSpan.MaxValue;
+            binding.MaxReceivedMessageSize = 2147483647;
+            binding.MaxBufferSize = int.MaxValue;
+            binding.MaxBufferPoolSize = 2147483647777;
+
+            binding.ReaderQuotas.MaxDepth = int.MaxValue;
+            binding.ReaderQuotas.MaxStringContentLength = int.MaxValue;
+            binding.ReaderQuotas.MaxArrayLength = int.MaxValue;
+            binding.ReaderQuotas.MaxBytesPerRead = int.MaxValue;
+            binding.ReaderQuotas.MaxNameTableCharCount = int.MaxValue;
+
+            binding.Security.Mode = SecurityMode.None;
+            binding.TransferMode = TransferMode.Buffered;
+            binding.TransactionProtocol = TransactionProtocol.Default;
+            binding.TransactionFlow = false;
+            binding.PortSharingEnabled = false;
+            binding.MaxConnections = 10000;
+            return binding;
+        }
+
         public void CreateChannelManager(Guid guid)
         {
             try
             {
-                NetTcpBinding binding = new NetTcpBinding();
-
-                binding.OpenTimeout = TimeSpan.FromMinutes(2);
-                binding.CloseTimeout = TimeSpan.FromMinutes(2);
-                binding.SendTimeout = TimeSpan.MaxValue;
-                binding.ReceiveTimeout = TimeSpan.MaxValue;
-                binding.MaxReceivedMessageSize = 2147483647;
-                binding.MaxBufferSize = int.MaxValue;
-                binding.MaxBufferPoolSize = 2147483647777;
-
-                binding.ReaderQuotas.MaxDepth = int.MaxValue;
-                binding.ReaderQuotas.MaxStringContentLength = int.MaxValue;
-                binding.ReaderQuotas.MaxArrayLength = int.MaxValue;
-                binding.ReaderQuotas.MaxBytesPerRead = int.MaxValue;
-                binding.ReaderQuotas.MaxNameTableCharCount = int.MaxValue;
-
-                binding.Security.Mode = SecurityMode.None;
-                binding.TransferMode = TransferMode.Buffered;
-                binding.TransactionProtocol = TransactionProtocol.Default;
-                binding.TransactionFlow = false;
-                binding.PortSharingEnabled = false;
-                binding.MaxConnections = 10000;
+                NetTcpBinding binding = CreateBinding();
 
                 EndpointAddress address = new EndpointAddress("net.tcp://" + IpVersaoServer.ipglobalprimario + ":4775/Service");
                 factoryService = new DuplexChannelFactory<IService>(new InstanceContext(this), binding, address);

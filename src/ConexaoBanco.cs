@@ -497,17 +497,17 @@ namespace PrisaZa
                         string sqlCheckId = "select id from cad_lembrete where id = " + cadLembrete.id;
                         Console.WriteLine("ConexaoBanco InsertUpdateCadLembrete sqlCheckIdCadUsuarioManager: " + sqlCheckId);
                         executaSQL(sqlCheckId);
-                        NpgsqlDataReader drCadLembrete = cmd.ExecuteReader();
-                        if (drCadLembrete.HasRows)
+                        NpgsqlDataReader drCadLembreteCheck = cmd.ExecuteReader();
+                        if (drCadLembreteCheck.HasRows)
                         {
-                            while (drCadLembrete.Read())
+                            while (drCadLembreteCheck.Read())
                             {
-                                cadlembreteId = Convert.ToInt32(drCadLembrete["id"]);
+                                cadlembreteId = Convert.ToInt32(drCadLembreteCheck["id"]);
                                 Console.WriteLine("ConexaoBanco InsertUpdateCadLembrete : " + cadlembreteId);
                                 break;
                             }
                         }
-                        drCadLembrete.Close();
+                        drCadLembreteCheck.Close();
                     }
                     else
                     {
@@ -756,17 +756,17 @@ namespace PrisaZa
                         string sqlCheckIdCadLog = "select id from cad_log where id = " + cadLog.Id;
                         Console.WriteLine("ConexaoBanco InsertUpdateCadLog sqlCheckIdCadLog: " + sqlCheckIdCadLog);
                         executaSQL(sqlCheckIdCadLog);
-                        NpgsqlDataReader drCadLog = cmd.ExecuteReader();
-                        if (drCadLog.HasRows)
+                        NpgsqlDataReader drCadLogCheck = cmd.ExecuteReader();
+                        if (drCadLogCheck.HasRows)
                         {
-                            while (drCadLog.Read())
+                            while (drCadLogCheck.Read())
                             {
-                                cadLogId = Convert.ToInt32(drCadLog["id"]);
+                                cadLogId = Convert.ToInt32(drCadLogCheck["id"]);
                                 Console.WriteLine("ConexaoBanco InsertUpdateCadNotas : " + cadLogId);
                                 break;
                             }
                         }
-                        drCadLog.Close();
+                        drCadLogCheck.Close();
                     }
                     else
                     {

@@ -56,7 +56,7 @@ namespace PrisaZa
                             cadusuario.versao = versao;
                             if (cadusuario.callbackGlobal != null)
                             {
-                                listaGlobalLoginLog.Add(DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss") + "| ServiceGlobal Start Id: " + cadusuario.id.ToString() + " descricao: " + cadusuario.descricao + " state: " + cadusuario.callbackGlobal.State.ToString() + " versao: " + versao + " origem: " + origem);
+                                listaGlobalLoginLog.Add(DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss") + "| ServiceGlobal Start Id: " + cadusuario.id.ToString() + " descricao: " + cadusuario.descricao + " state: " + ((ICommunicationObject)cadusuario.callbackGlobal).State.ToString() + " versao: " + versao + " origem: " + origem);
                             }
                             else
                             {
@@ -248,7 +248,7 @@ namespace PrisaZa
                             try
                             {
                                 //Logica para contornar erro do callback ser nulo
-                                if (cadUsuario.callbackGlobal == null || (cadUsuario.callbackGlobal != null && cadUsuario.callbackGlobal.State != CommunicationState.Opened))
+                                if (cadUsuario.callbackGlobal == null || (cadUsuario.callbackGlobal != null && ((ICommunicationObject)cadUsuario.callbackGlobal).State != CommunicationState.Opened))
                                 {
                                     cadUsuario.callbackGlobal = OperationContext.Current.GetCallbackChannel<IReceiveServiceGlobal>();
                                     listaGlobalPulsoLog.Add("LogServiceGlobal.log SendPulso ReceivePulso cadUsuario.callbackGlobal refeito null state Faulted: " + cadUsuario.descricao);
@@ -282,13 +282,13 @@ namespace PrisaZa
                         if (cadUsuarioManager != null && cadUsuarioManager.id == idcadusuarioManager)
                         {
                             OperationContext.Current.GetCallbackChannel<IReceiveServiceGlobal>().ReceivePulso(idcadusuarioManager);
-                            if (cadUsuarioManager.callbackGlobal == null || (cadUsuarioManager.callbackGlobal != null && cadUsuarioManager.callbackGlobal.State != CommunicationState.Opened && cadUsuarioManager.callbackGlobal.State != CommunicationState.Created))
+                            if (cadUsuarioManager.callbackGlobal == null || (cadUsuarioManager.callbackGlobal != null && ((ICommunicationObject)cadUsuarioManager.callbackGlobal).State != CommunicationState.Opened && ((ICommunicationObject)cadUsuarioManager.callbackGlobal).State != CommunicationState.Created))
                             {
                                 try
                                 {
                                     if (cadUsuarioManager.callbackGlobal != null)
                                     {
-                                        listaErrosService.Add("LogServiceGlobal.log SendPulsoManager cadusuarioManager.callbackGlobal refeito != null: " + cadUsuarioManager.id.ToString() + " Nome: " + cadUsuarioManager.nome + " state: " + cadUsuarioManager.callbackGlobal.State.ToString());
+                                        listaErrosService.Add("LogServiceGlobal.log SendPulsoManager cadusuarioManager.callbackGlobal refeito != null: " + cadUsuarioManager.id.ToString() + " Nome: " + cadUsuarioManager.nome + " state: " + ((ICommunicationObject)cadUsuarioManager.callbackGlobal).State.ToString());
                                     }
                                     else
                                     {
@@ -320,7 +320,7 @@ namespace PrisaZa
                         CadUsuarioLista cadUser = cliente.listaUsuariosDic[idcadUserDestino];
                         if (cadUser != null && cadUser.statusServiceGlobal == true)
                         {
-                            if (cadUser.id == idcadUserDestino && cadUser.callbackGlobal != null && cadUser.callbackGlobal.State == CommunicationState.Opened)
+                            if (cadUser.id == idcadUserDestino && cadUser.callbackGlobal != null && ((ICommunicationObject)cadUser.callbackGlobal).State == CommunicationState.Opened)
                             {
                                 cadUser.callbackGlobal.ReceiveComandoGlobal(nomeUserManager, idcadUserManager, comando, valueStr, valueStrAux, value2, value3);
                                 //Grava log Reset Pc e Power Pc
@@ -391,7 +391,7 @@ namespace PrisaZa
                             CadUsuarioLista usuario = cliente.listaUsuariosDic[idcadUserDestino];
                             if (usuario != null && usuario.id == idcadUserDestino)
                             {
-                                if (usuario.callbackGlobal != null && usuario.callbackGlobal.State != CommunicationState.Faulted)
+                                if (usuario.callbackGlobal != null && ((ICommunicationObject)usuario.callbackGlobal).State != CommunicationState.Faulted)
                                 {
                                     usuario.callbackGlobal.ReceiveComandoGlobalCmd(nomeUserManager, idcadUserOrigem, idcadUserDestino, comando, valueStr, valueStrAux, value2, value3);
                                 }
@@ -405,7 +405,7 @@ namespace PrisaZa
                             CadUsuarioManager usuario = cliente.listaUsuarioManagerDic[idcadUserDestino];
                             if (usuario != null && usuario.id == idcadUserDestino)
                             {
-                                if (usuario.callbackGlobal != null && usuario.callbackGlobal.State != CommunicationState.Faulted)
+                                if (usuario.callbackGlobal != null && ((ICommunicationObject)usuario.callbackGlobal).State != CommunicationState.Faulted)
                                 {
                                     usuario.callbackGlobal.ReceiveComandoGlobalCmd(usuario.nome, idcadUserOrigem, idcadUserDestino, comando, valueStr, valueStrAux, value2, value3);
                                 }
@@ -460,7 +460,7 @@ namespace PrisaZa
                                                 cadFileUpdate.filename = fi.Name;
                                                 cadFileUpdate.filelen = fi.Length;
                                                 cadFileUpdate.filebyte = readByte;
-                                                if (cadusuario.callbackGlobal != null && cadusuario.callbackGlobal.State == CommunicationState.Opened)
+                                                if (cadusuario.callbackGlobal != null && ((ICommunicationObject)cadusuario.callbackGlobal).State == CommunicationState.Opened)
                                                 {
                                                     cadusuario.callbackGlobal.ReceiveCheckUpdateSistema(idcadusuario, cadFileUpdate, isFileLahstUpdata);
                                                 }
@@ -521,7 +521,7 @@ namespace PrisaZa
                                         cadFileUpdate.filename = fi.Name;
                                         cadFileUpdate.filelen = fi.Length;
                                         cadFileUpdate.filebyte = readByte;
-                                        if (cadUsuario.callbackGlobal != null && cadUsuario.callbackGlobal.State == CommunicationState.Opened)
+                                        if (cadUsuario.callbackGlobal != null && ((ICommunicationObject)cadUsuario.callbackGlobal).State == CommunicationState.Opened)
                                         {
                                             cadUsuario.callbackGlobal.ReceiveCheckUpdateSistema(cadUsuario.id, cadFileUpdate, isFileLahstUpdata);
                                         }
@@ -559,7 +559,7 @@ namespace PrisaZa
                                 CadUsuarioManager managerGlobal = cliente.listaUsuarioManagerDic[idcadUsuarioAdm];
                                 if (managerGlobal != null && managerGlobal.id == idcadUsuarioAdm)
                                 {
-                                    if (managerGlobal.callback != null && managerGlobal.callback.State == CommunicationState.Opened)
+                                    if (managerGlobal.callback != null && ((ICommunicationObject)managerGlobal.callback).State == CommunicationState.Opened)
                                         managerGlobal.callback.ReturnListaProcessoInformationIndividual(cadusuarioGlobal.id, listaProcessUserPc);
                                 }
                             }
@@ -590,7 +590,7 @@ namespace PrisaZa
                                 CadUsuarioManager managerGlobal = cliente.listaUsuarioManagerDic[idcadUsuarioAdm];
                                 if (managerGlobal != null && managerGlobal.id == idcadUsuarioAdm)
                                 {
-                                    if (managerGlobal.callback != null && managerGlobal.callback.State == CommunicationState.Opened)
+                                    if (managerGlobal.callback != null && ((ICommunicationObject)managerGlobal.callback).State == CommunicationState.Opened)
                                         managerGlobal.callback.ReturnListaServicesIndividual(cadusuarioGlobal.id, listaServicesUserPc);
                                 }
                             }
@@ -622,7 +622,7 @@ namespace PrisaZa
                                 CadUsuarioManager managerGlobal = cliente.listaUsuarioManagerDic[idcadUserDestinoAdm];
                                 if (managerGlobal != null && managerGlobal.id == idcadUserDestinoAdm)
                                 {
-                                    if (managerGlobal.callback != null && managerGlobal.callback.State == CommunicationState.Opened)
+                                    if (managerGlobal.callback != null && ((ICommunicationObject)managerGlobal.callback).State == CommunicationState.Opened)
                                         managerGlobal.callback.ReceiveListaEventosLogonFalha(cadusuarioGlobal.idcliente, cadusuarioGlobal.id, managerGlobal.id, listaEventosLogonFalha);
                                 }
                             }
@@ -652,7 +652,7 @@ namespace PrisaZa
                             CadUsuarioManager managerGlobal = cliente.listaUsuarioManagerDic[idCadUserDestino];
                             if (managerGlobal != null && managerGlobal.id == idCadUserDestino)
                             {
-                                if (managerGlobal.callback != null && managerGlobal.callback.State == CommunicationState.Opened)
+                                if (managerGlobal.callback != null && ((ICommunicationObject)managerGlobal.callback).State == CommunicationState.Opened)
                                     managerGlobal.callback.ReceiveListaUsuarioSistemOperacional(cadusuarioGlobal.idcliente, cadusuarioGlobal.id, idCadUserDestino, ListarUsuariosSistemaOperacional);
                             }
                         }
@@ -1160,7 +1160,7 @@ namespace PrisaZa
                         if (cadusuario != null && id_cadusuario > 0)
                         {
                             if (cadusuario.idcliente == idcadcliente && cadusuario.id == id_cadusuario &&
-                                cadusuario.callbackGlobal != null && cadusuario.callbackGlobal.State == CommunicationState.Opened)
+                                cadusuario.callbackGlobal != null && ((ICommunicationObject)cadusuario.callbackGlobal).State == CommunicationState.Opened)
                             {
                                 cadusuario.callbackGlobal.ReceiveComandoGlobal(null, 0, "checkUpdate$", this.versaoOne, null, 0, 0);
                             }
@@ -1187,7 +1187,7 @@ namespace PrisaZa
                         if (cadusuario != null && id_cadusuario > 0)
                         {
                             //verifica ses usuario esta conectado
-                            if (cadusuario.idcliente == idcadcliente && cadusuario.id == id_cadusuario && cadusuario.callbackGlobal != null && cadusuario.callbackGlobal.State != CommunicationState.Faulted && cadusuario.statusServiceGlobal)
+                            if (cadusuario.idcliente == idcadcliente && cadusuario.id == id_cadusuario && cadusuario.callbackGlobal != null && ((ICommunicationObject)cadusuario.callbackGlobal).State != CommunicationState.Faulted && cadusuario.statusServiceGlobal)
                             {
                                 //informa para o user reset
                                 cadusuario.callbackGlobal.ReceiveComandoGlobal("adm_server", 0, "$resetPc", null, null, 0, 0);
@@ -1723,7 +1723,7 @@ namespace PrisaZa
                             { 
                                 try
                                 {
-                                    if (cadusuarioManager.callback != null && cadusuarioManager.callback.State != CommunicationState.Faulted)
+                                    if (cadusuarioManager.callback != null && ((ICommunicationObject)cadusuarioManager.callback).State != CommunicationState.Faulted)
                                     {
                                         cadusuarioManager.callback.ReceiveComando("serverGlobal", cadusuarioManager.id, cadusuarioManager.id, "$useremuso@desconect", null, null, 0);
                                     }
@@ -1814,7 +1814,7 @@ namespace PrisaZa
                         if (cliente != null && cliente.listaUsuarioManagerDic.ContainsKey(idcadusuario))
                         {
                             CadUsuarioManager cadusuario = cliente.listaUsuarioManagerDic[idcadusuario];
-                            if (cadusuario != null && cadusuario.id == idcadusuario && cadusuario.callback != null && cadusuario.callback.State == CommunicationState.Opened)
+                            if (cadusuario != null && cadusuario.id == idcadusuario && cadusuario.callback != null && ((ICommunicationObject)cadusuario.callback).State == CommunicationState.Opened)
                             {
                                 cadusuario.callback.ReceiveListaTodosUsersReturn(usurioManager);
                             }
@@ -1881,7 +1881,7 @@ namespace PrisaZa
                             CadUsuarioManager cadUsuarioManager = lista.Value;
                             //nao envia o manager que fez a alteração
                             if (cadUsuarioManager.idcliente == idcadcliente && cadUsuarioManager.id != user.id &&
-                                cadUsuarioManager.callback != null && cadUsuarioManager.callback.State == CommunicationState.Opened)
+                                cadUsuarioManager.callback != null && ((ICommunicationObject)cadUsuarioManager.callback).State == CommunicationState.Opened)
                             {
                                 cadUsuarioManager.callback.ReceiveCadUsuarioUpdate(user);
                             }
@@ -1949,7 +1949,7 @@ namespace PrisaZa
                         if (cadusuarioManager != null && cadusuarioManager.id == idManagerSolicitante)
                         {
                             if (cadusuarioManager.idcliente == idcadcliente && cadusuarioManager.id != user.id &&
-                               cadusuarioManager.callback != null && cadusuarioManager.callback.State == CommunicationState.Opened)
+                               cadusuarioManager.callback != null && ((ICommunicationObject)cadusuarioManager.callback).State == CommunicationState.Opened)
                             {
                                 cadusuarioManager.callback.ReceiveCadUsuarioUpdate(user);
                             }

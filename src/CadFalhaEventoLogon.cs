@@ -1,0 +1,7 @@
+namespace PrisaZa
+{
+    public class CadFalhaEventoLogon
+    {
+        public CadFalhaEventoLogon() { }
+    }
+}

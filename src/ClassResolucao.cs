@@ -1,0 +1,7 @@
+namespace PrisaZa
+{
+    public class ClassResolucao
+    {
+        public ClassResolucao() { }
+    }
+}

@@ -1,0 +1,110 @@
+using System;
+using System.IO;
+using System.Threading;
+using Npgsql;
+using Xunit;
+
+namespace PrisaZa.Tests
+{
+    /// <summary>
+    /// The databases of the tests, made from sql/ and seeded, and the server started once through
+    /// Program.Iniciar for every test class of the collection.
+    /// </summary>
+    public class Servidor : IDisposable
+    {
+        public const string Principal = "miviTro";
+        public static readonly string[] Clientes = { "prisaza_cliente1", "prisaza_cliente2" };
+
+        public Servidor()
+        {
+            Executa("postgres", "DROP DATABASE IF EXISTS \"" + Principal + "\"");
+            Executa("postgres", "CREATE DATABASE \"" + Principal + "\"");
+            Executa(Principal, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "sql", "principal.sql")));
+            foreach (string banco in Clientes)
+            {
+                Executa("postgres", "DROP DATABASE IF EXISTS " + banco);
+                Executa("postgres", "CREATE DATABASE " + banco);
+                Executa(banco, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "sql", "cliente.sql")));
+            }
+            Semeia();
+            Program.Iniciar();
+        }
+
+        public void Dispose()
+        {
+            Program.Parar();
+        }
+
+        /// <summary>
+        /// Seeds the databases anew: clients 1 and 2 enabled, 3 disabled; client 1 has hosts 1
+        /// and 2 (3 disabled) with machine info and managers 1 and 2; client 2 has one of each.
+        /// </summary>
+        public static void Semeia()
+        {
+            Executa(Principal, "TRUNCATE cad_cliente RESTART IDENTITY;" +
+                "INSERT INTO cad_cliente (nome, email, senha, maximo_usuarios, maximo_computadores, database, habilitado) VALUES " +
+                "('Cliente Um', 'um@cliente', 'senha1', 5, 10, 'prisaza_cliente1', true)," +
+                "('Cliente Dois', 'dois@cliente', 'senha2', 5, 10, 'prisaza_cliente2', true)," +
+                "('Cliente Tres', 'tres@cliente', 'senha3', 5, 10, 'prisaza_cliente3', false)");
+            foreach (string banco in Clientes)
+                Executa(banco, "TRUNCATE cad_usuario, cad_usuario_manager, cad_log, cad_informacao RESTART IDENTITY");
+            Executa(Clientes[0], "INSERT INTO cad_usuario (assinatura, descricao, nome, senha, id_cadcliente, email_cliente, habilitado) VALUES " +
+                "('ass1', 'PC-Recepcao', 'recepcao', 'x', 1, 'um@cliente', true)," +
+                "('ass2', 'PC-Financeiro', 'financeiro', 'x', 1, 'um@cliente', true)," +
+                "('ass3', 'PC-Antigo', 'antigo', 'x', 1, 'um@cliente', false);" +
+                "INSERT INTO cad_usuario_manager (nome, senha, id_cadcliente, email_cliente, senha_cliente) VALUES " +
+                "('ana', 'a1', 1, 'um@cliente', 'senha1'), ('bruno', 'b2', 1, 'um@cliente', 'senha1');" +
+                "INSERT INTO cad_informacao (idcadcliente, idcadusuario, ippublico, rdpporta, redeiplocal, nomecomputador) VALUES " +
+                "(1, 1, '200.1.1.1', '3389', '10.0.0.1', 'RECEPCAO'), (1, 2, '200.1.1.2', '3389', '10.0.0.2', 'FINANCEIRO')");
+            Executa(Clientes[1], "INSERT INTO cad_usuario (assinatura, descricao, nome, senha, id_cadcliente, email_cliente) VALUES " +
+                "('ass1', 'PC-Loja', 'loja', 'x', 2, 'dois@cliente');" +
+                "INSERT INTO cad_usuario_manager (nome, senha, id_cadcliente, email_cliente, senha_cliente) VALUES " +
+                "('carla', 'c1', 2, 'dois@cliente', 'senha2')");
+        }
+
+        /// <summary>
+        /// Seeds anew and loads as the start does.
+        /// </summary>
+        public static void Recarrega()
+        {
+            Semeia();
+            Program.serviceGlobal.preencheListaClienteServer();
+            Program.serviceGlobal.preencheListaUsuarioManager();
+            Program.serviceGlobal.preencheListaUsuarioServer();
+            Program.serviceGlobal.preencheListaUsuarioServerUtil();
+        }
+
+        public static void Executa(string banco, string sql)
+        {
+            using (NpgsqlConnection conexao = Conecta(banco))
+            using (NpgsqlCommand cmd = new NpgsqlCommand(sql, conexao))
+                cmd.ExecuteNonQuery();
+        }
+
+        public static object Escalar(string banco, string sql)
+        {
+            using (NpgsqlConnection conexao = Conecta(banco))
+            using (NpgsqlCommand cmd = new NpgsqlCommand(sql, conexao))
+                return cmd.ExecuteScalar();
+        }
+
+        private static NpgsqlConnection Conecta(string banco)
+        {
+            NpgsqlConnection conexao = new NpgsqlConnection("Server=127.0.0.1;Port=5432;User Id=postgres;Pooling=false;Database=" + banco);
+            conexao.Open();
+            return conexao;
+        }
+
+        /// <summary>
+        /// Waits up to ten seconds for a condition that a one-way call or a task makes true.
+        /// </summary>
+        public static bool Espera(Func<bool> condicao)
+        {
+            for (int i = 0; i < 200 && !condicao(); i++) Thread.Sleep(50);
+            return condicao();
+        }
+    }
+
+    [CollectionDefinition("servidor")]
+    public class ServidorCollection : ICollectionFixture<Servidor> { }
+}
