@@ -12,13 +12,13 @@ namespace PrisaZa
         /// Valida o manager (cliente no banco principal, usuario no banco do cliente); o retorno
         /// chega em StartValidaUserADMReturn, nulo quando invalido
         /// </summary>
-        [OperationContract]
+        [OperationContract(IsOneWay = true)]
         void StartValidaUserADM(string nome, string senha, string email_cliente, string senha_cliente);
 
         /// <summary>
         /// Pulso do manager; retorna ReceivePulsoManager
         /// </summary>
-        [OperationContract]
+        [OperationContract(IsOneWay = true)]
         void SendPulsoManager(int idcadcliente, int idcadusuarioManager);
     }
 }

@@ -9,46 +9,46 @@ namespace PrisaZa
     [ServiceContract(CallbackContract = typeof(IReceiveServiceGlobal))]
     public interface IServiceGlobal
     {
-        [OperationContract]
+        [OperationContract(IsOneWay = true)]
         void StartUser(int idcadcliente, int idcadusuario, string assinatura, string versao, bool registroGlobalRegedit, string origem);
 
-        [OperationContract]
+        [OperationContract(IsOneWay = true)]
         void StartUserManager(int idcadcliente, int idcadusuario, string versao);
 
-        [OperationContract]
+        [OperationContract(IsOneWay = true)]
         void StartUserManagerWiew(int idcadcliente, int idcadusuario);
 
-        [OperationContract]
+        [OperationContract(IsOneWay = true)]
         void UpdateUtil(int idcadcliente, int idcadusuario, string assinaturaLocal, int idcadUserDestinoAdm, Util utilMonitor);
 
-        [OperationContract]
+        [OperationContract(IsOneWay = true)]
         void SendPulso(int idcadcliente, int idcadusuario, bool monitoramentotela, string version, string MiviTroUpdateVersion, int numeroEventosLogonFalha);
 
-        [OperationContract]
+        [OperationContract(IsOneWay = true)]
         void SendPulsoManager(int idcadcliente, int idcadusuarioManager);
 
-        [OperationContract]
+        [OperationContract(IsOneWay = true)]
         void SendComandoGlobal(int idcadcliente, string nomeUserManager, int idcadUserManager, int idcadUserDestino, string comando, string valueStr, string valueStrAux, int value2, int value3);
 
-        [OperationContract]
+        [OperationContract(IsOneWay = true)]
         void SendComandoGlobalCmd(int idcadcliente, string nomeUserManager, int idcadUserOrigem, int idcadUserDestino, string comando, string valueStr, string valueStrAux, int value2, int value3, bool paraManagerCmd);
 
-        [OperationContract]
+        [OperationContract(IsOneWay = true)]
         void CheckUpdateSistema(int idcadcliente, int idcadusuario, string versao);
 
-        [OperationContract]
+        [OperationContract(IsOneWay = true)]
         void SendListaProcessoInformationIndividual(int idcadUserEmitente, int idcadcliente, int idcadUsuarioAdm, List<ProcessUtil> listaProcessUserPc);
 
-        [OperationContract]
+        [OperationContract(IsOneWay = true)]
         void SendListaServicesIndividual(int idcadUserEmitente, int idcadcliente, int idcadUsuarioAdm, List<ServicesUtil> listaServicesUserPc);
 
-        [OperationContract]
+        [OperationContract(IsOneWay = true)]
         void SendListaEventosLogonFalha(int idcadcliente, int idcadUserEmitente, int idcadUserDestinoAdm, List<EventoLogonFalha> listaEventosLogonFalha);
 
-        [OperationContract]
+        [OperationContract(IsOneWay = true)]
         void SendListaUsuarioSistemOperacional(int idcadcliente, int idcadUserEmitente, int idCadUserDestino, List<UsuarioSistemOperacional> ListarUsuariosSistemaOperacional);
 
-        [OperationContract]
+        [OperationContract(IsOneWay = true)]
         void LogofUserManager(int idcadcliente, int idcadusuarioManager, string email_cliente, string senha_cliente);
     }
 }

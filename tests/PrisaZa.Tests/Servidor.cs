@@ -28,6 +28,8 @@ namespace PrisaZa.Tests
             }
             Semeia();
             Program.Iniciar();
+            //tests run the minute's work themselves, through Program.VerificaStatus
+            Program.timerStatus.Stop();
         }
 
         public void Dispose()
@@ -41,25 +43,26 @@ namespace PrisaZa.Tests
         /// </summary>
         public static void Semeia()
         {
-            Executa(Principal, "TRUNCATE cad_cliente RESTART IDENTITY;" +
-                "INSERT INTO cad_cliente (nome, email, senha, maximo_usuarios, maximo_computadores, database, habilitado) VALUES " +
-                "('Cliente Um', 'um@cliente', 'senha1', 5, 10, 'prisaza_cliente1', true)," +
-                "('Cliente Dois', 'dois@cliente', 'senha2', 5, 10, 'prisaza_cliente2', true)," +
-                "('Cliente Tres', 'tres@cliente', 'senha3', 5, 10, 'prisaza_cliente3', false)");
+            //the server's connections may still hold a reader's locks, which TRUNCATE would wait on
+            Executa(Principal, "DELETE FROM cad_cliente;" +
+                "INSERT INTO cad_cliente (id, nome, email, senha, maximo_usuarios, maximo_computadores, database, habilitado) VALUES " +
+                "(1, 'Cliente Um', 'um@cliente', 'senha1', 5, 10, 'prisaza_cliente1', true)," +
+                "(2, 'Cliente Dois', 'dois@cliente', 'senha2', 5, 10, 'prisaza_cliente2', true)," +
+                "(3, 'Cliente Tres', 'tres@cliente', 'senha3', 5, 10, 'prisaza_cliente3', false)");
             foreach (string banco in Clientes)
-                Executa(banco, "TRUNCATE cad_usuario, cad_usuario_manager, cad_log, cad_informacao RESTART IDENTITY");
-            Executa(Clientes[0], "INSERT INTO cad_usuario (assinatura, descricao, nome, senha, id_cadcliente, email_cliente, habilitado) VALUES " +
-                "('ass1', 'PC-Recepcao', 'recepcao', 'x', 1, 'um@cliente', true)," +
-                "('ass2', 'PC-Financeiro', 'financeiro', 'x', 1, 'um@cliente', true)," +
-                "('ass3', 'PC-Antigo', 'antigo', 'x', 1, 'um@cliente', false);" +
-                "INSERT INTO cad_usuario_manager (nome, senha, id_cadcliente, email_cliente, senha_cliente) VALUES " +
-                "('ana', 'a1', 1, 'um@cliente', 'senha1'), ('bruno', 'b2', 1, 'um@cliente', 'senha1');" +
+                Executa(banco, "DELETE FROM cad_usuario; DELETE FROM cad_usuario_manager; DELETE FROM cad_log; DELETE FROM cad_informacao");
+            Executa(Clientes[0], "INSERT INTO cad_usuario (id, assinatura, descricao, nome, senha, id_cadcliente, email_cliente, habilitado) VALUES " +
+                "(1, 'ass1', 'PC-Recepcao', 'recepcao', 'x', 1, 'um@cliente', true)," +
+                "(2, 'ass2', 'PC-Financeiro', 'financeiro', 'x', 1, 'um@cliente', true)," +
+                "(3, 'ass3', 'PC-Antigo', 'antigo', 'x', 1, 'um@cliente', false);" +
+                "INSERT INTO cad_usuario_manager (id, nome, senha, id_cadcliente, email_cliente, senha_cliente) VALUES " +
+                "(1, 'ana', 'a1', 1, 'um@cliente', 'senha1'), (2, 'bruno', 'b2', 1, 'um@cliente', 'senha1');" +
                 "INSERT INTO cad_informacao (idcadcliente, idcadusuario, ippublico, rdpporta, redeiplocal, nomecomputador) VALUES " +
                 "(1, 1, '200.1.1.1', '3389', '10.0.0.1', 'RECEPCAO'), (1, 2, '200.1.1.2', '3389', '10.0.0.2', 'FINANCEIRO')");
-            Executa(Clientes[1], "INSERT INTO cad_usuario (assinatura, descricao, nome, senha, id_cadcliente, email_cliente) VALUES " +
-                "('ass1', 'PC-Loja', 'loja', 'x', 2, 'dois@cliente');" +
-                "INSERT INTO cad_usuario_manager (nome, senha, id_cadcliente, email_cliente, senha_cliente) VALUES " +
-                "('carla', 'c1', 2, 'dois@cliente', 'senha2')");
+            Executa(Clientes[1], "INSERT INTO cad_usuario (id, assinatura, descricao, nome, senha, id_cadcliente, email_cliente) VALUES " +
+                "(1, 'ass1', 'PC-Loja', 'loja', 'x', 2, 'dois@cliente');" +
+                "INSERT INTO cad_usuario_manager (id, nome, senha, id_cadcliente, email_cliente, senha_cliente) VALUES " +
+                "(1, 'carla', 'c1', 2, 'dois@cliente', 'senha2')");
         }
 
         /// <summary>
