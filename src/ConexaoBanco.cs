@@ -1134,6 +1134,7 @@ namespace PrisaZa
                             Console.WriteLine("ConexaoBanco sqlCheckIdCadUtil: " + idPcSearch);
                         }
                     }
+                    drCadUtil.Close();
                     if (idPcSearch == 0)
                     {
                         sqlInsertUpdate = "Insert Into cad_informacao(nameuser,osbuildNumber,osdescription,osbits,pontosombra,nomecomputador"
@@ -1609,6 +1610,7 @@ namespace PrisaZa
                         util.modeloDispositivo = drCadUsuario["modelodispositivo"].ToString();
                     }
                 }
+                drCadUsuario.Close();
             }
             catch (Exception e)
             {

@@ -16,7 +16,7 @@ namespace PrisaZa
     public class ServiceGlobal : IServiceGlobal
     {
         //atributos gerais
-        private string versaoOne = "0";
+        private static string versaoOne = "0";
         private int versaoManager = 1110;
         public static ConcurrentDictionary<int, CadClienteContrato> listClienteContrato = new ConcurrentDictionary<int, CadClienteContrato>();
 
@@ -32,7 +32,7 @@ namespace PrisaZa
         public static List<string> listaGlobalSetOffLog = new List<string>();
         public static List<string> listaGlobalPulsoLog = new List<string>();
 
-        private bool setouVersoes = false;
+        private static bool setouVersoes = false;
 
         void IServiceGlobal.StartUser(int idcadcliente, int idcadusuario, string assinatura, string versao, bool registroGlobalRegedit, string origem)
         {
@@ -424,7 +424,7 @@ namespace PrisaZa
         {
             try
             {
-                if (!this.versaoOne.Equals(versao))
+                if (!versaoOne.Equals(versao))
                 {
                     string pathUpdate = AppDomain.CurrentDomain.BaseDirectory + "Update/MiviTro";
                     DirectoryInfo d = new DirectoryInfo(pathUpdate);
@@ -1162,7 +1162,7 @@ namespace PrisaZa
                             if (cadusuario.idcliente == idcadcliente && cadusuario.id == id_cadusuario &&
                                 cadusuario.callbackGlobal != null && ((ICommunicationObject)cadusuario.callbackGlobal).State == CommunicationState.Opened)
                             {
-                                cadusuario.callbackGlobal.ReceiveComandoGlobal(null, 0, "checkUpdate$", this.versaoOne, null, 0, 0);
+                                cadusuario.callbackGlobal.ReceiveComandoGlobal(null, 0, "checkUpdate$", versaoOne, null, 0, 0);
                             }
                         }
                     }
@@ -2023,6 +2023,7 @@ namespace PrisaZa
                     {
                         if (!cliente.listaUsuariosDic.ContainsKey(newcadusuario.id))
                         {
+                            newcadusuario.database = cliente.database;
                             cliente.listaUsuariosDic.Add(newcadusuario.id, newcadusuario);
                         }
                     }

@@ -18,6 +18,8 @@ namespace PrisaZa.Tests
             Assert.Equal(new[] { 1, 2 }, clientes[1].listaUsuariosDic.Keys.OrderBy(k => k));
             Assert.Equal("PC-Financeiro", clientes[1].listaUsuariosDic[2].descricao);
             Assert.Equal("prisaza_cliente1", clientes[1].listaUsuariosDic[2].database);
+            Assert.Equal("200.1.1.1", clientes[1].listaUsuariosDic[1].utilHistoricoDb.ippublico);
+            Assert.Equal("FINANCEIRO", clientes[1].listaUsuariosDic[2].utilMonitor.nomecomputador);
             Assert.Equal("carla", clientes[2].listaUsuarioManagerDic[1].nome);
             Assert.Equal("PC-Loja", clientes[2].listaUsuariosDic[1].descricao);
         }

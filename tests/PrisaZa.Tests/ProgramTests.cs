@@ -17,9 +17,7 @@ namespace PrisaZa.Tests
         public void ComandosDoOperadorChegamAoServiceGlobal()
         {
             Servidor.Recarrega();
-            ClienteGlobal host = new ClienteGlobal();
-            host.canal.StartUser(1, 1, "ass1", "1.0", true, "teste");
-            Assert.True(Servidor.Espera(() => ServiceGlobal.listClienteContrato[1].listaUsuariosDic[1].statusServiceGlobal));
+            ClienteGlobal host = ClienteGlobal.Host(1);
             ServiceGlobal.listaErrosConexaoBanco.Add("erro banco");
             ServiceGlobal.listaGlobalLoginLog.Add("login log");
             ServiceGlobal.listaErrosService.Add("erro service");

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.ServiceModel;
 using System.Threading;
 using Npgsql;
 using Xunit;
@@ -14,6 +16,10 @@ namespace PrisaZa.Tests
     {
         public const string Principal = "miviTro";
         public static readonly string[] Clientes = { "prisaza_cliente1", "prisaza_cliente2" };
+        /// <summary>
+        /// Channels of the test clients, aborted when the next test reloads.
+        /// </summary>
+        public static readonly List<ICommunicationObject> abertos = new List<ICommunicationObject>();
 
         public Servidor()
         {
@@ -70,6 +76,8 @@ namespace PrisaZa.Tests
         /// </summary>
         public static void Recarrega()
         {
+            foreach (ICommunicationObject canal in abertos) canal.Abort();
+            abertos.Clear();
             Semeia();
             Program.serviceGlobal.preencheListaClienteServer();
             Program.serviceGlobal.preencheListaUsuarioManager();
