@@ -463,7 +463,7 @@ namespace PrisaZa.Class
                         // Zero or negative ids and empty strings are not written, so the value
                         // already in the registry is kept. For example, id 0 leaves a stored "15"
                         // as it is. Ints are stored as their string form.
-                        if (cadClienteOne.id > 0) MyReg1.SetValue("id", cadClienteOne.id, RegistryValueKind.String);
+                        if (cadClienteOne.id > 0) MyReg1.SetValue("id", cadClienteOne.id.ToString(), RegistryValueKind.String);
                         if (!String.IsNullOrEmpty(cadClienteOne.assinatura)) MyReg1.SetValue("assinatura", cadClienteOne.assinatura, RegistryValueKind.String);
                         if (!String.IsNullOrEmpty(cadClienteOne.descricao)) MyReg1.SetValue("descricao", cadClienteOne.descricao, RegistryValueKind.String);
                         if (!String.IsNullOrEmpty(cadClienteOne.nome)) MyReg1.SetValue("nome", cadClienteOne.nome, RegistryValueKind.String);
@@ -473,7 +473,7 @@ namespace PrisaZa.Class
                         if (!String.IsNullOrEmpty(cadClienteOne.senha) && !String.IsNullOrEmpty(senhaCrypt)) MyReg1.SetValue("senha", senhaCrypt, RegistryValueKind.String);
                         if (!String.IsNullOrEmpty(cadClienteOne.grupo)) MyReg1.SetValue("grupo", cadClienteOne.grupo, RegistryValueKind.String);
                         if (!String.IsNullOrEmpty(cadClienteOne.emailcliente)) MyReg1.SetValue("emailcliente", cadClienteOne.emailcliente, RegistryValueKind.String);
-                        if (cadClienteOne.idcliente > 0) MyReg1.SetValue("idcliente", cadClienteOne.idcliente, RegistryValueKind.String);
+                        if (cadClienteOne.idcliente > 0) MyReg1.SetValue("idcliente", cadClienteOne.idcliente.ToString(), RegistryValueKind.String);
                         if (!String.IsNullOrEmpty(cadClienteOne.datainstalacao)) MyReg1.SetValue("datainstalacao", cadClienteOne.datainstalacao, RegistryValueKind.String);
                         MyReg1.Close();
                     }
@@ -492,8 +492,8 @@ namespace PrisaZa.Class
                         // The flags are always written, even when false. A bool stored with
                         // RegistryValueKind.String becomes "True" or "False", and the readers
                         // parse that case-insensitively.
-                        MyReg2.SetValue("viewtela", cadClienteOne.viewtela, RegistryValueKind.String);
-                        MyReg2.SetValue("remototela", cadClienteOne.remototela, RegistryValueKind.String);
+                        MyReg2.SetValue("viewtela", cadClienteOne.viewtela.ToString(), RegistryValueKind.String);
+                        MyReg2.SetValue("remototela", cadClienteOne.remototela.ToString(), RegistryValueKind.String);
                         MyReg2.Close();
                     }
                 }
