@@ -36,10 +36,7 @@ namespace PrisaZa
         public static void Iniciar()
         {
             serviceGlobal = new ServiceGlobal();
-            serviceGlobal.preencheListaClienteServer();
-            serviceGlobal.preencheListaUsuarioManager();
-            serviceGlobal.preencheListaUsuarioServer();
-            serviceGlobal.preencheListaUsuarioServerUtil();
+            Carrega();
 
             hostService = new ServiceHost(typeof(Service));
             hostService.AddServiceEndpoint(typeof(IService), CallbackServer.CreateBinding(), "net.tcp://" + IpVersaoServer.ipglobalprimario + ":4775/Service");
@@ -52,6 +49,17 @@ namespace PrisaZa
             timerStatus = new System.Timers.Timer(60000);
             timerStatus.Elapsed += (sender, e) => VerificaStatus();
             timerStatus.Start();
+        }
+
+        /// <summary>
+        /// Carrega do banco os clientes, managers, hosts e a ultima informacao de cada maquina
+        /// </summary>
+        public static void Carrega()
+        {
+            serviceGlobal.preencheListaClienteServer();
+            serviceGlobal.preencheListaUsuarioManager();
+            serviceGlobal.preencheListaUsuarioServer();
+            serviceGlobal.preencheListaUsuarioServerUtil();
         }
 
         public static void VerificaStatus()

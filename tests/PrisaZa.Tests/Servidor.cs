@@ -79,10 +79,7 @@ namespace PrisaZa.Tests
             foreach (ICommunicationObject canal in abertos) canal.Abort();
             abertos.Clear();
             Semeia();
-            Program.serviceGlobal.preencheListaClienteServer();
-            Program.serviceGlobal.preencheListaUsuarioManager();
-            Program.serviceGlobal.preencheListaUsuarioServer();
-            Program.serviceGlobal.preencheListaUsuarioServerUtil();
+            Program.Carrega();
         }
 
         public static void Executa(string banco, string sql)
