@@ -98,7 +98,7 @@ namespace PrisaZa
                 serviceGlobal.ClearListaLogErros(partes[1], false);
             else if (comando == "usuarios" && ids)
             {
-                foreach (CadUsuarioLista usuario in serviceGlobal.getListClientesServerAndCheck(id1))
+                foreach (CadUsuarioLista usuario in serviceGlobal.getListClientesServerAndCheck(id1) ?? new List<CadUsuarioLista>())
                     saida.WriteLine(usuario.id + "\t" + usuario.descricao + "\t" + (usuario.statusServiceGlobal ? "online" : "offline"));
             }
             else if (comando == "managers" && ids)
