@@ -72,50 +72,34 @@ namespace PrisaZa
         //grava log no banco do cliente
         public static CadLog InsertCadLogBanco(int idcadcliente, int idcadusuario, string nomeUserManager, CadLog cadLog)
         {
-            CadLog retorno = null;
-            try
-            {
-                ConexaoBanco conn = ConectaBancoCliente(idcadcliente);
-                if (conn != null)
-                {
-                    retorno = conn.InsertCadLog(cadLog, nomeUserManager, conn.Conexao.Database);
-                    conn.fechar_conexao();
-                }
-            }
-            catch (Exception e)
-            {
-                Console.WriteLine("Service InsertCadLogBanco Error: " + e.Message);
-                ServiceGlobal.listaErrosService.Add("Service InsertCadLogBanco Error: " + e.Message + " trace: " + e.StackTrace);
-            }
-            return retorno;
+            return NoBancoCliente(idcadcliente, "InsertCadLogBanco", null, conn => conn.InsertCadLog(cadLog, nomeUserManager, conn.Conexao.Database));
         }
 
         public static int UpdateCadLogBanco(int idcadcliente, int idcadusuario, string nomeUserManager, CadLog cadLog)
         {
-            int retorno = 0;
+            return NoBancoCliente(idcadcliente, "UpdateCadLogBanco", 0, conn => conn.UpdateCadLog(cadLog, nomeUserManager, conn.Conexao.Database));
+        }
+
+        //abre o banco do cliente, executa e fecha; retorna padrao se o cliente nao existe ou da erro
+        private static T NoBancoCliente<T>(int idcadcliente, string metodo, T padrao, Func<ConexaoBanco, T> acao)
+        {
             try
             {
-                ConexaoBanco conn = ConectaBancoCliente(idcadcliente);
-                if (conn != null)
+                CadClienteContrato cliente;
+                ConexaoBanco conn = new ConexaoBanco();
+                if (ServiceGlobal.listClienteContrato.TryGetValue(idcadcliente, out cliente) && conn.conecta(cliente.database))
                 {
-                    retorno = conn.UpdateCadLog(cadLog, nomeUserManager, conn.Conexao.Database);
+                    T retorno = acao(conn);
                     conn.fechar_conexao();
+                    return retorno;
                 }
             }
             catch (Exception e)
             {
-                Console.WriteLine("Service UpdateCadLogBanco Error: " + e.Message);
-                ServiceGlobal.listaErrosService.Add("Service UpdateCadLogBanco Error: " + e.Message + " trace: " + e.StackTrace);
+                Console.WriteLine("Service " + metodo + " Error: " + e.Message);
+                ServiceGlobal.listaErrosService.Add("Service " + metodo + " Error: " + e.Message + " trace: " + e.StackTrace);
             }
-            return retorno;
-        }
-
-        private static ConexaoBanco ConectaBancoCliente(int idcadcliente)
-        {
-            CadClienteContrato cliente;
-            ConexaoBanco conn = new ConexaoBanco();
-            if (ServiceGlobal.listClienteContrato.TryGetValue(idcadcliente, out cliente) && conn.conecta(cliente.database)) return conn;
-            return null;
+            return padrao;
         }
     }
 }
