@@ -158,9 +158,10 @@ namespace PrisaZa.Tests
             Assert.True(Servidor.Espera(() => Manager(2).callbackGlobal != null));
 
             manager.canal.SendComandoGlobalCmd(1, "bruno", 2, 1, "dir", "c:", null, 0, 0, false);
-            host.canal.SendComandoGlobalCmd(1, "host", 1, 2, "resposta", "ok", null, 0, 0, true);
-
             Assert.True(host.Recebeu("cmd bruno 2>1 dir c:"));
+            //the host answers once the command has come: under mono, with both sent at once, the
+            //command sometimes never reached the host
+            host.canal.SendComandoGlobalCmd(1, "host", 1, 2, "resposta", "ok", null, 0, 0, true);
             Assert.True(manager.Recebeu("cmd bruno 1>2 resposta ok"));
         }
 
