@@ -90,12 +90,29 @@ namespace PrisaZa
         {
             try
             {
-                //a mesma ligacao de CreateBinding, com envio e fechamento de 60 segundos
-                NetTcpBinding binding = CreateBinding();
+                NetTcpBinding binding = new NetTcpBinding();
+
+                binding.OpenTimeout = TimeSpan.FromSeconds(120);
                 binding.CloseTimeout = TimeSpan.FromSeconds(60);
                 binding.SendTimeout = TimeSpan.FromSeconds(60);
+                binding.ReceiveTimeout = TimeSpan.MaxValue;
+                binding.MaxReceivedMessageSize = 2147483647;
+                binding.MaxBufferSize = int.MaxValue;
+                binding.MaxBufferPoolSize = 2147483647777;
+
+                binding.ReaderQuotas.MaxDepth = int.MaxValue;
+                binding.ReaderQuotas.MaxStringContentLength = int.MaxValue;
+                binding.ReaderQuotas.MaxArrayLength = int.MaxValue;
+                binding.ReaderQuotas.MaxBytesPerRead = int.MaxValue;
+                binding.ReaderQuotas.MaxNameTableCharCount = int.MaxValue;
+
+                binding.Security.Mode = SecurityMode.None;
+                binding.TransferMode = TransferMode.Buffered;
                 binding.TransactionProtocol = TransactionProtocol.OleTransactions;
                 binding.HostNameComparisonMode = HostNameComparisonMode.StrongWildcard;
+                binding.TransactionFlow = false;
+                binding.PortSharingEnabled = false;
+                binding.MaxConnections = 10000;
                 EndpointAddress address = new EndpointAddress("net.tcp://" + IpVersaoServer.ipglobalprimario + ":4775/Service");
                 factoryService = new DuplexChannelFactory<IService>(new InstanceContext(this), binding, address);
 
