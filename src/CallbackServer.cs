@@ -46,7 +46,8 @@ namespace PrisaZa
 
             binding.OpenTimeout = TimeSpan.FromMinutes(2);
             binding.CloseTimeout = TimeSpan.FromMinutes(2);
-            binding.SendTimeout = TimeSpan.MaxValue;
+            //sem limite: o mono passa o tempo ao socket em milissegundos num int, e TimeSpan.MaxValue nao cabe
+            binding.SendTimeout = TimeSpan.FromMilliseconds(int.MaxValue);
             binding.ReceiveTimeout = TimeSpan.MaxValue;
             binding.MaxReceivedMessageSize = 2147483647;
             binding.MaxBufferSize = int.MaxValue;
