@@ -34,6 +34,9 @@ namespace PrisaZa.Tests
             }
             Semeia();
             Program.Iniciar();
+            //mono's ServiceHost.Open leaves an open ambient transaction on this thread: the database
+            //work of a test that runs here would join it and never be committed
+            System.Transactions.Transaction.Current = null;
             //tests run the minute's work themselves, through Program.VerificaStatus
             Program.timerStatus.Stop();
         }
