@@ -668,7 +668,7 @@ namespace PrisaZa
         public CadLog InsertCadLog(CadLog cadLog, string nomeSolicitanteManager, string dataBase)
         {
             CadLog cadLogRetorno = null;
-            if (cadLog != null || cadLog.Id > 1)
+            if (cadLog != null)
             {
 
                 string insertSQL = " INSERT INTO cad_log (descricao, data_inicio, data_fim, tipo_acao, id_cadusuario, id_usermanager) " +
@@ -869,8 +869,9 @@ namespace PrisaZa
                 {
                     DateTime dataInicio = DateTime.ParseExact(dateInicio, "yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
                     DateTime dataFim = DateTime.ParseExact(dateFim, "yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
-                    cmd.Parameters.AddWithValue("@dataInicio", dataInicio);
-                    cmd.Parameters.AddWithValue("@dataFim", dataFim);
+                    //data_inicio e data_fim sao texto no formato yyyy-MM-dd HH:mm:ss
+                    cmd.Parameters.AddWithValue("@dataInicio", dataInicio.ToString("yyyy-MM-dd HH:mm:ss"));
+                    cmd.Parameters.AddWithValue("@dataFim", dataFim.ToString("yyyy-MM-dd HH:mm:ss"));
                 }
                 NpgsqlDataReader drCadLog = cmd.ExecuteReader();
                 if (drCadLog.HasRows)
@@ -914,7 +915,7 @@ namespace PrisaZa
                     sqlCadLog = "SELECT * FROM cad_log WHERE tipo_acao IN ('tipo_file_delete', 'tipo_pasta_delete') AND id_cadusuario = " + idCadUsuario;
                     if (!String.IsNullOrEmpty(dateInicio) && !String.IsNullOrEmpty(dateFim))
                     {
-                        sqlCadLog = "SELECT * FROM cad_log WHERE tipo_acao IN ('tipo_file_delete', 'tipo_pasta_delete') AND data_inicio >= @dataInicio AND data_fim <= @dataFim";
+                        sqlCadLog = "SELECT * FROM cad_log WHERE tipo_acao IN ('tipo_file_delete', 'tipo_pasta_delete') AND id_cadusuario = @idCadUsuario AND data_inicio >= @dataInicio AND data_fim <= @dataFim";
                     }
                 }
                 else if (!String.IsNullOrEmpty(dateInicio) && !String.IsNullOrEmpty(dateFim))
@@ -923,6 +924,10 @@ namespace PrisaZa
                 } 
                 Console.WriteLine("ConexaoBanco GetListaCadNotas sqlCadLog: " + sqlCadLog);
                 executaSQL(sqlCadLog);
+                cmd.Parameters.AddWithValue("@idCadUsuario", idCadUsuario);
+                cmd.Parameters.AddWithValue("@tipoAcao", tipoAcaoConsulta ?? "");
+                cmd.Parameters.AddWithValue("@dataInicio", dateInicio ?? "");
+                cmd.Parameters.AddWithValue("@dataFim", dateFim ?? "");
                 NpgsqlDataReader drCadLog = cmd.ExecuteReader();
                 if (drCadLog.HasRows)
                 {

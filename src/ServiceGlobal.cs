@@ -44,7 +44,7 @@ namespace PrisaZa
                     if (cadClienteContrato != null && cadClienteContrato.listaUsuariosDic.ContainsKey(idcadusuario))
                     {
                         CadUsuarioLista cadusuario = cadClienteContrato.listaUsuariosDic[idcadusuario];
-                        if (cadusuario != null && cadusuario.id == idcadusuario)
+                        if (cadusuario != null && cadusuario.id == idcadusuario && cadusuario.assinatura.Equals(assinatura))
                         {
                             cadusuario.callbackGlobal = OperationContext.Current.GetCallbackChannel<IReceiveServiceGlobal>();
                             cadusuario.statusServiceGlobal = true;
@@ -835,7 +835,7 @@ namespace PrisaZa
                     }
                     else
                     {
-                        listaErros = listaErrosService;
+                        listaErros = listaErrosService.ToList();
                     }
                 }
                 else if (serviceName.Equals("serviceMonitorView"))
@@ -849,7 +849,7 @@ namespace PrisaZa
                     }
                     else
                     {
-                        listaErros = listaErroServiceMonitorView;
+                        listaErros = listaErroServiceMonitorView.ToList();
                     }
                 }
                 else if (serviceName.Equals("serviceGlobal"))
@@ -863,7 +863,7 @@ namespace PrisaZa
                     }
                     else
                     {
-                        listaErros = listaErrosServiceGlobal;
+                        listaErros = listaErrosServiceGlobal.ToList();
                     }
                    
                 }
@@ -879,7 +879,7 @@ namespace PrisaZa
                     }
                     else
                     {
-                        listaErros = listaErroServiceRemoto;
+                        listaErros = listaErroServiceRemoto.ToList();
                     }
                 }
                 else if (serviceName.Equals("serviceTransfer"))
@@ -893,7 +893,7 @@ namespace PrisaZa
                     }
                     else
                     {
-                        listaErros = listaErrosServiceTransfer;
+                        listaErros = listaErrosServiceTransfer.ToList();
                     }
                 }
                 else if (serviceName.Equals("conexaoBanco"))
@@ -907,7 +907,7 @@ namespace PrisaZa
                     }
                     else
                     {
-                        listaErros = listaErrosConexaoBanco;
+                        listaErros = listaErrosConexaoBanco.ToList();
                     }
                 }
             }
@@ -1077,7 +1077,7 @@ namespace PrisaZa
                     }
                     else
                     {
-                        listaLog = listaGlobalLoginLog;
+                        listaLog = listaGlobalLoginLog.ToList();
                     }
                 }
                 else if (listaName == "pulso")
@@ -1091,7 +1091,7 @@ namespace PrisaZa
                     }
                     else
                     {
-                        listaLog = listaGlobalPulsoLog;
+                        listaLog = listaGlobalPulsoLog.ToList();
                     }
                 }
                 else if (listaName == "update")
@@ -1105,7 +1105,7 @@ namespace PrisaZa
                     }
                     else
                     {
-                        listaLog = listaGlobalUpdateLog;
+                        listaLog = listaGlobalUpdateLog.ToList();
                     }
                     
                 }
@@ -1120,7 +1120,7 @@ namespace PrisaZa
                     }
                     else
                     {
-                        listaLog = listaErrosServiceGlobal;
+                        listaLog = listaErrosServiceGlobal.ToList();
                     }
                 }
                 else if (listaName == "setoff")
@@ -1134,7 +1134,7 @@ namespace PrisaZa
                     }
                     else
                     {
-                        listaLog = listaGlobalSetOffLog;
+                        listaLog = listaGlobalSetOffLog.ToList();
                     }
                 }
             }
@@ -1237,7 +1237,7 @@ namespace PrisaZa
                     CadClienteContrato clienteContrato = listClienteContrato[idcadcliente];
                     if (clienteContrato != null)
                     {
-                        foreach (KeyValuePair<int, CadUsuarioManager> lista in clienteContrato.listaUsuarioManagerDic)
+                        foreach (KeyValuePair<int, CadUsuarioManager> lista in clienteContrato.listaUsuarioManagerDic.ToList())
                         {
                             CadUsuarioManager cadUserManger = lista.Value;
                             //verifica se cadastro pertence de createrby manager 
@@ -1269,7 +1269,7 @@ namespace PrisaZa
                         CadClienteContrato clienteContrato = listClienteContrato[idcadcliente];
                         if (clienteContrato != null)
                         {
-                            foreach (KeyValuePair<int, CadUsuarioLista> lista in clienteContrato.listaUsuariosDic)
+                            foreach (KeyValuePair<int, CadUsuarioLista> lista in clienteContrato.listaUsuariosDic.ToList())
                             {
                                 CadUsuarioLista cadUserManger = lista.Value;
                                 if (cadUserManger.idcliente == idcadcliente)
@@ -1320,7 +1320,7 @@ namespace PrisaZa
 
                         if (clienteContrato != null)
                         {
-                            foreach (KeyValuePair<int, CadUsuarioLista> lista in clienteContrato.listaUsuariosDic)
+                            foreach (KeyValuePair<int, CadUsuarioLista> lista in clienteContrato.listaUsuariosDic.ToList())
                             {
                                 try
                                 {
@@ -1346,7 +1346,7 @@ namespace PrisaZa
                                                     updateCadUsuarioDataIpVersao(cadusuario.database, cadusuario.id, cadusuario.ultimaDataOnline, cadusuario.ippublico, cadusuario.versao);
                                                 }
 
-                                                if (cadusuario.utilMonitor != null)
+                                                if (cadusuario.utilMonitor != null && !String.IsNullOrEmpty(cadusuario.utilMonitor.ippublico))
                                                 {
                                                     updateCadUsuarioDataIpVersao(cadusuario.database, cadusuario.id, cadusuario.ultimaDataOnline, cadusuario.utilMonitor.ippublico, cadusuario.versao);
                                                 }
@@ -1680,7 +1680,7 @@ namespace PrisaZa
                         // Check status managers
                         if (clienteContrato != null)
                         {
-                            foreach (KeyValuePair<int, CadUsuarioManager> lista in clienteContrato.listaUsuarioManagerDic)
+                            foreach (KeyValuePair<int, CadUsuarioManager> lista in clienteContrato.listaUsuarioManagerDic.ToList())
                             {
                                 CadUsuarioManager cadusuarioManager = lista.Value;
                                 if (cadusuarioManager.managerOnline == true)
@@ -1763,7 +1763,7 @@ namespace PrisaZa
                     CadClienteContrato cliente = listClienteContrato[idcadcliente];
                     if (cliente != null)
                     {
-                        foreach (KeyValuePair<int, CadUsuarioLista> listaUsers in cliente.listaUsuariosDic)
+                        foreach (KeyValuePair<int, CadUsuarioLista> listaUsers in cliente.listaUsuariosDic.ToList())
                         {
                             CadUsuarioLista cadusuarioTodos = listaUsers.Value;
                             //pertence ao manager
@@ -1876,11 +1876,10 @@ namespace PrisaZa
                     CadClienteContrato cliente = listClienteContrato[idcadcliente];
                     if (cliente != null)
                     {
-                        foreach (KeyValuePair<int, CadUsuarioManager> lista in cliente.listaUsuarioManagerDic)
+                        foreach (KeyValuePair<int, CadUsuarioManager> lista in cliente.listaUsuarioManagerDic.ToList())
                         {
                             CadUsuarioManager cadUsuarioManager = lista.Value;
-                            //nao envia o manager que fez a alteração
-                            if (cadUsuarioManager.idcliente == idcadcliente && cadUsuarioManager.id != user.id &&
+                            if (cadUsuarioManager.idcliente == idcadcliente &&
                                 cadUsuarioManager.callback != null && ((ICommunicationObject)cadUsuarioManager.callback).State == CommunicationState.Opened)
                             {
                                 cadUsuarioManager.callback.ReceiveCadUsuarioUpdate(user);
@@ -1948,7 +1947,7 @@ namespace PrisaZa
                         CadUsuarioManager cadusuarioManager = cliente.listaUsuarioManagerDic[idManagerSolicitante];
                         if (cadusuarioManager != null && cadusuarioManager.id == idManagerSolicitante)
                         {
-                            if (cadusuarioManager.idcliente == idcadcliente && cadusuarioManager.id != user.id &&
+                            if (cadusuarioManager.idcliente == idcadcliente &&
                                cadusuarioManager.callback != null && ((ICommunicationObject)cadusuarioManager.callback).State == CommunicationState.Opened)
                             {
                                 cadusuarioManager.callback.ReceiveCadUsuarioUpdate(user);

@@ -25,16 +25,17 @@ namespace PrisaZa.Class
                 // handle.
                 if (MyReg == null)
                 {
-                    Registry.LocalMachine.CreateSubKey(@"SOFTWARE\MiviTro Tecnology\MiviTro");
+                    Registry.LocalMachine.CreateSubKey(@"SOFTWARE\MiviTro Tecnology\MiviTro")?.Close();
                     MyReg = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\MiviTro Tecnology\MiviTro", true);
                 }
+                if (MyReg != null) MyReg.Close();
 
                 // CreateSubKey would also build missing parent keys, so this step does not depend
                 // on the base key having been created above.
                 RegistryKey MyReg1 = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\MiviTro Tecnology\MiviTro\Account", true);
                 if (MyReg1 == null)
                 {
-                    Registry.LocalMachine.CreateSubKey(@"SOFTWARE\MiviTro Tecnology\MiviTro\Account");
+                    Registry.LocalMachine.CreateSubKey(@"SOFTWARE\MiviTro Tecnology\MiviTro\Account")?.Close();
                     MyReg1 = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\MiviTro Tecnology\MiviTro\Account", true);
                 }
 
@@ -79,7 +80,7 @@ namespace PrisaZa.Class
                 RegistryKey MyReg2 = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\MiviTro Tecnology\MiviTro\Configura", true);
                 if (MyReg2 == null)
                 {
-                    Registry.LocalMachine.CreateSubKey(@"SOFTWARE\MiviTro Tecnology\MiviTro\Configura");
+                    Registry.LocalMachine.CreateSubKey(@"SOFTWARE\MiviTro Tecnology\MiviTro\Configura")?.Close();
                     MyReg2 = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\MiviTro Tecnology\MiviTro\Configura", true);
                 }
 
@@ -119,14 +120,15 @@ namespace PrisaZa.Class
                 RegistryKey MyReg = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\MiviTro Tecnology\MiviTro", true);
                 if (MyReg == null)
                 {
-                    Registry.LocalMachine.CreateSubKey(@"SOFTWARE\MiviTro Tecnology\MiviTro");
+                    Registry.LocalMachine.CreateSubKey(@"SOFTWARE\MiviTro Tecnology\MiviTro")?.Close();
                     MyReg = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\MiviTro Tecnology\MiviTro", true);
                 }
+                if (MyReg != null) MyReg.Close();
 
                 RegistryKey MyReg1 = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\MiviTro Tecnology\MiviTro\Account", true);
                 if (MyReg1 == null)
                 {
-                    Registry.LocalMachine.CreateSubKey(@"SOFTWARE\MiviTro Tecnology\MiviTro\Account");
+                    Registry.LocalMachine.CreateSubKey(@"SOFTWARE\MiviTro Tecnology\MiviTro\Account")?.Close();
                     MyReg1 = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\MiviTro Tecnology\MiviTro\Account", true);
                 }
 
@@ -168,7 +170,7 @@ namespace PrisaZa.Class
                 RegistryKey MyReg2 = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\MiviTro Tecnology\MiviTro\Configura", true);
                 if (MyReg2 == null)
                 {
-                    Registry.LocalMachine.CreateSubKey(@"SOFTWARE\MiviTro Tecnology\MiviTro\Configura");
+                    Registry.LocalMachine.CreateSubKey(@"SOFTWARE\MiviTro Tecnology\MiviTro\Configura")?.Close();
                     MyReg2 = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\MiviTro Tecnology\MiviTro\Configura", true);
                 }
 
@@ -454,7 +456,7 @@ namespace PrisaZa.Class
                     RegistryKey MyReg1 = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\MiviTro Tecnology\MiviTro\Account", true);
                     if (MyReg1 == null)
                     {
-                        Registry.LocalMachine.CreateSubKey(@"SOFTWARE\MiviTro Tecnology\MiviTro\Account");
+                        Registry.LocalMachine.CreateSubKey(@"SOFTWARE\MiviTro Tecnology\MiviTro\Account")?.Close();
                         MyReg1 = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\MiviTro Tecnology\MiviTro\Account", true);
                     }
 
@@ -483,7 +485,7 @@ namespace PrisaZa.Class
                     RegistryKey MyReg2 = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\MiviTro Tecnology\MiviTro\Configura", true);
                     if (MyReg2 == null)
                     {
-                        Registry.LocalMachine.CreateSubKey(@"SOFTWARE\MiviTro Tecnology\MiviTro\Configura");
+                        Registry.LocalMachine.CreateSubKey(@"SOFTWARE\MiviTro Tecnology\MiviTro\Configura")?.Close();
                         MyReg2 = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\MiviTro Tecnology\MiviTro\Configura", true);
                     }
 
@@ -525,7 +527,7 @@ namespace PrisaZa.Class
                 RegistryKey MyReg2 = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\MiviTro Tecnology\MiviTro\Configura", true);
                 if (MyReg2 == null)
                 {
-                    Registry.LocalMachine.CreateSubKey(@"SOFTWARE\MiviTro Tecnology\MiviTro\Configura");
+                    Registry.LocalMachine.CreateSubKey(@"SOFTWARE\MiviTro Tecnology\MiviTro\Configura")?.Close();
                     MyReg2 = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\MiviTro Tecnology\MiviTro\Configura", true);
                 }
 
@@ -565,7 +567,7 @@ namespace PrisaZa.Class
                     RegistryKey MyReg1 = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\MiviTro Tecnology\MiviTro\Account", true);
                     if (MyReg1 == null)
                     {
-                        Registry.LocalMachine.CreateSubKey(@"SOFTWARE\MiviTro Tecnology\MiviTro\Account");
+                        Registry.LocalMachine.CreateSubKey(@"SOFTWARE\MiviTro Tecnology\MiviTro\Account")?.Close();
                         MyReg1 = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\MiviTro Tecnology\MiviTro\Account", true);
                     }
 
@@ -599,7 +601,7 @@ namespace PrisaZa.Class
                     RegistryKey MyReg1 = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\MiviTro Tecnology\MiviTro\Account", true);
                     if (MyReg1 == null)
                     {
-                        Registry.LocalMachine.CreateSubKey(@"SOFTWARE\MiviTro Tecnology\MiviTro\Account");
+                        Registry.LocalMachine.CreateSubKey(@"SOFTWARE\MiviTro Tecnology\MiviTro\Account")?.Close();
                         MyReg1 = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\MiviTro Tecnology\MiviTro\Account", true);
                     }
 
@@ -607,6 +609,7 @@ namespace PrisaZa.Class
                     {
                         // An empty string leaves the stored password unchanged.
                         if (!String.IsNullOrEmpty(novaSenhaCrypt)) MyReg1.SetValue("senha", novaSenhaCrypt, RegistryValueKind.String);                      
+                        MyReg1.Close();
                     }
                 }
 

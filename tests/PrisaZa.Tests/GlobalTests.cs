@@ -24,7 +24,9 @@ namespace PrisaZa.Tests
 
             ClienteGlobal.Host(1);
             ClienteGlobal.Host(2);
+            object callbackDoHost = Host(2).callbackGlobal;
             new ClienteGlobal().canal.StartUser(1, 99, "ass99", "1.0", true, "teste");
+            new ClienteGlobal().canal.StartUser(1, 2, "ass1", "9.9", true, "outro");
 
             Assert.NotNull(Host(2).callbackGlobal);
             Assert.True(Host(2).registroGlobalRegedit);
@@ -33,6 +35,9 @@ namespace PrisaZa.Tests
             Assert.True(ana.Recebeu("update 2 True"));
             Assert.Contains(ServiceGlobal.listaGlobalLoginLog, l => l.Contains("Start Id: 2 descricao: PC-Financeiro"));
             Assert.False(ServiceGlobal.listClienteContrato[1].listaUsuariosDic.ContainsKey(99));
+            Assert.True(Servidor.Espera(() => ServiceGlobal.listaGlobalLoginLog.Any(l => l.Contains("origem: outro"))));
+            Assert.Same(callbackDoHost, Host(2).callbackGlobal);
+            Assert.Equal("1.0", Host(2).versao);
         }
 
         [Fact]
