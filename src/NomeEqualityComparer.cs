@@ -5,18 +5,18 @@ namespace PrisaZa
     /// <summary>
     /// Compares users by nome alone, so users sharing a name count as duplicates.
     /// </summary>
-    public class FooEqualityComparer : IEqualityComparer<CadUsuarioLista>
+    public class NomeEqualityComparer : IEqualityComparer<CadUsuarioLista>
     {
-        public bool Equals(CadUsuarioLista foo1, CadUsuarioLista foo2)
+        public bool Equals(CadUsuarioLista usuario1, CadUsuarioLista usuario2)
         {
             // A null argument here throws.
-            return foo1.nome == foo2.nome;
+            return usuario1.nome == usuario2.nome;
         }
 
-        public int GetHashCode(CadUsuarioLista foo)
+        public int GetHashCode(CadUsuarioLista usuario)
         {
             // Throws if nome is null; the hash must stay consistent with Equals on nome.
-            return foo.nome.GetHashCode();
+            return usuario.nome.GetHashCode();
         }
     }
 }
