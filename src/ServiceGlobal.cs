@@ -446,10 +446,10 @@ namespace PrisaZa
                                 {
                                     if (fi.Exists)
                                     {
-                                        Boolean isFileLahstUpdata = false;
+                                        Boolean isFileLast = false;
                                         if (lastFile != null && fi.Equals(lastFile))
                                         {
-                                            isFileLahstUpdata = true;
+                                            isFileLast = true;
                                         }
                                         try
                                         {
@@ -462,7 +462,7 @@ namespace PrisaZa
                                                 cadFileUpdate.filebyte = readByte;
                                                 if (cadusuario.callbackGlobal != null && ((ICommunicationObject)cadusuario.callbackGlobal).State == CommunicationState.Opened)
                                                 {
-                                                    cadusuario.callbackGlobal.ReceiveCheckUpdateSistema(idcadusuario, cadFileUpdate, isFileLahstUpdata);
+                                                    cadusuario.callbackGlobal.ReceiveCheckUpdateSistema(idcadusuario, cadFileUpdate, isFileLast);
                                                 }
                                                 else
                                                 {
@@ -507,10 +507,10 @@ namespace PrisaZa
                         {
                             if (fi.Exists)
                             {
-                                Boolean isFileLahstUpdata = false;
+                                Boolean isFileLast = false;
                                 if (lastFile != null && fi.Equals(lastFile))
                                 {
-                                    isFileLahstUpdata = true;
+                                    isFileLast = true;
                                 }
                                 try
                                 {
@@ -523,7 +523,7 @@ namespace PrisaZa
                                         cadFileUpdate.filebyte = readByte;
                                         if (cadUsuario.callbackGlobal != null && ((ICommunicationObject)cadUsuario.callbackGlobal).State == CommunicationState.Opened)
                                         {
-                                            cadUsuario.callbackGlobal.ReceiveCheckUpdateSistema(cadUsuario.id, cadFileUpdate, isFileLahstUpdata);
+                                            cadUsuario.callbackGlobal.ReceiveCheckUpdateSistema(cadUsuario.id, cadFileUpdate, isFileLast);
                                         }
                                     }
                                 }
@@ -1271,10 +1271,10 @@ namespace PrisaZa
                         {
                             foreach (KeyValuePair<int, CadUsuarioLista> lista in clienteContrato.listaUsuariosDic.ToList())
                             {
-                                CadUsuarioLista cadUserManger = lista.Value;
-                                if (cadUserManger.idcliente == idcadcliente)
+                                CadUsuarioLista cadUsuario = lista.Value;
+                                if (cadUsuario.idcliente == idcadcliente)
                                 {
-                                    cadusuariosServer.Add(cadUserManger);
+                                    cadusuariosServer.Add(cadUsuario);
                                 }
                             }
                         }
