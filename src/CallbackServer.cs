@@ -49,7 +49,7 @@ namespace PrisaZa
             //sem limite: o mono passa o tempo ao socket em milissegundos num int, e TimeSpan.MaxValue nao cabe
             binding.SendTimeout = TimeSpan.FromMilliseconds(int.MaxValue);
             binding.ReceiveTimeout = TimeSpan.MaxValue;
-            binding.MaxReceivedMessageSize = 2147483647;
+            binding.MaxReceivedMessageSize = int.MaxValue;
             binding.MaxBufferSize = int.MaxValue;
             binding.MaxBufferPoolSize = 2147483647777;
 
@@ -97,7 +97,7 @@ namespace PrisaZa
                 binding.CloseTimeout = TimeSpan.FromSeconds(60);
                 binding.SendTimeout = TimeSpan.FromSeconds(60);
                 binding.ReceiveTimeout = TimeSpan.MaxValue;
-                binding.MaxReceivedMessageSize = 2147483647;
+                binding.MaxReceivedMessageSize = int.MaxValue;
                 binding.MaxBufferSize = int.MaxValue;
                 binding.MaxBufferPoolSize = 2147483647777;
 
