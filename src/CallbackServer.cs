@@ -127,7 +127,7 @@ namespace PrisaZa
             }
         }
 
-        private void ChannelyOnViewerFaulted(object sender, EventArgs args)
+        private void ChannelOnViewerFaulted(object sender, EventArgs args)
         {
             try
             {
