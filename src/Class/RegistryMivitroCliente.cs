@@ -134,34 +134,16 @@ namespace PrisaZa.Class
 
                 if (MyReg1 != null)
                 {
-                    // The value read here is never used. Every Account value is unconditionally
-                    // reset to an empty string, which GetDadosMiviTroRegister then treats as "not
-                    // set".
-                    var valueId = MyReg1.GetValue("id");
+                    // Every Account value is unconditionally reset to an empty string, which
+                    // GetDadosMiviTroRegister then treats as "not set".
                     MyReg1.SetValue("id", "", RegistryValueKind.String);
-
-                    var valueAssinatura = MyReg1.GetValue("assinatura");
                     MyReg1.SetValue("assinatura", "", RegistryValueKind.String);
-
-                    var valueDescricao = MyReg1.GetValue("descricao");
                     MyReg1.SetValue("descricao", "", RegistryValueKind.String);
-
-                    var valueNome = MyReg1.GetValue("nome");
                     MyReg1.SetValue("nome", "", RegistryValueKind.String);
-
-                    var valueSenha = MyReg1.GetValue("senha");
                     MyReg1.SetValue("senha", "", RegistryValueKind.String);
-
-                    var valueGrupo = MyReg1.GetValue("grupo");
                     MyReg1.SetValue("grupo", "", RegistryValueKind.String);
-
-                    var valueEmailcliente = MyReg1.GetValue("emailcliente");
                     MyReg1.SetValue("emailcliente", "", RegistryValueKind.String);
-
-                    var valueIdcliente = MyReg1.GetValue("idcliente");
                     MyReg1.SetValue("idcliente", "", RegistryValueKind.String);
-
-                    var valueDatainstalacao = MyReg1.GetValue("datainstalacao");
                     MyReg1.SetValue("datainstalacao", "", RegistryValueKind.String);
 
                     MyReg1.Close();
@@ -178,10 +160,7 @@ namespace PrisaZa.Class
                 {
                     // Clearing puts both flags back to "true", not "false", so a cleared device
                     // ends up with the same defaults as a new one.
-                    var valueViewtela = MyReg2.GetValue("viewtela");
                     MyReg2.SetValue("viewtela", "true", RegistryValueKind.String);
-
-                    var valueRemototela = MyReg2.GetValue("remototela");
                     MyReg2.SetValue("remototela", "true", RegistryValueKind.String);
 
                     MyReg2.Close();
