@@ -266,7 +266,7 @@ namespace PrisaZa
             string sqlInsertUpdate = null;
 
 
-            int cadusuarioNovoId = 0;
+            int cadgrupoId = 0;
 
             CadGrupo cadGrupoRetorno = null;
             try
@@ -283,8 +283,8 @@ namespace PrisaZa
                         {
                             while (drCadGrupo.Read())
                             {
-                                cadusuarioNovoId = Convert.ToInt32(drCadGrupo["id"]);
-                                Console.WriteLine("ConexaoBanco InsertUpdateCadGrupoDb : " + cadusuarioNovoId);
+                                cadgrupoId = Convert.ToInt32(drCadGrupo["id"]);
+                                Console.WriteLine("ConexaoBanco InsertUpdateCadGrupoDb : " + cadgrupoId);
                                 break;
                             }
                         }
@@ -292,10 +292,10 @@ namespace PrisaZa
                     }
                     else
                     {
-                        cadusuarioNovoId = 0;
+                        cadgrupoId = 0;
                     }
                     //ADICIONA CADGRUPO
-                    if (cadusuarioNovoId == 0 && tipoInsert)
+                    if (cadgrupoId == 0 && tipoInsert)
                     {
                         sqlInsertUpdate = "Insert Into cad_grupo(descricao,habilitado)"
                             + " values('" + Escapa(cadGrupo.descricao)
@@ -304,10 +304,10 @@ namespace PrisaZa
                             + "  RETURNING *";
                         Console.WriteLine("ConexaoBanco InsertUpdateCadGrupoDb sqlInsert SQL: " + sqlInsertUpdate);
                     }
-                    else if (cadusuarioNovoId > 0) //ALTERA CADGRUPO
+                    else if (cadgrupoId > 0) //ALTERA CADGRUPO
                     {
                         sqlInsertUpdate = "Update cad_grupo Set descricao='" + Escapa(cadGrupo.descricao) + "',habilitado=" + cadGrupo.habilitado
-                            + " where id=" + cadusuarioNovoId + " RETURNING *";
+                            + " where id=" + cadgrupoId + " RETURNING *";
                         Console.WriteLine("ConexaoBanco InsertUpdateCadGrupoDb sqlUpdate SQL: " + sqlInsertUpdate);
                     }
 
@@ -595,20 +595,20 @@ namespace PrisaZa
                 {
                     if (cadNotas.id > 0)
                     {
-                        string sqlCheckIdCadUsuarioManager = "select id from cad_notas where id = " + cadNotas.id;
-                        Console.WriteLine("ConexaoBanco InsertUpdateCadNotas sqlCheckIdCadUsuarioManager: " + sqlCheckIdCadUsuarioManager);
-                        executaSQL(sqlCheckIdCadUsuarioManager);
-                        NpgsqlDataReader drCadLembrete = cmd.ExecuteReader();
-                        if (drCadLembrete.HasRows)
+                        string sqlCheckId = "select id from cad_notas where id = " + cadNotas.id;
+                        Console.WriteLine("ConexaoBanco InsertUpdateCadNotas sqlCheckIdCadUsuarioManager: " + sqlCheckId);
+                        executaSQL(sqlCheckId);
+                        NpgsqlDataReader drCadNotasCheck = cmd.ExecuteReader();
+                        if (drCadNotasCheck.HasRows)
                         {
-                            while (drCadLembrete.Read())
+                            while (drCadNotasCheck.Read())
                             {
-                                cadnotaId = Convert.ToInt32(drCadLembrete["id"]);
+                                cadnotaId = Convert.ToInt32(drCadNotasCheck["id"]);
                                 Console.WriteLine("ConexaoBanco InsertUpdateCadNotas : " + cadnotaId);
                                 break;
                             }
                         }
-                        drCadLembrete.Close();
+                        drCadNotasCheck.Close();
                     }
                     else
                     {
@@ -676,28 +676,28 @@ namespace PrisaZa
 
                 try
                 {
-                    using (NpgsqlCommand cmdCadNotas = new NpgsqlCommand(insertSQL, Conexao))
+                    using (NpgsqlCommand cmdCadLog = new NpgsqlCommand(insertSQL, Conexao))
                     {
-                        cmdCadNotas.Parameters.AddWithValue("@descricao", cadLog.Descricao);
-                        cmdCadNotas.Parameters.AddWithValue("@data_inicio", cadLog.DataInicio);
-                        cmdCadNotas.Parameters.AddWithValue("@data_fim", cadLog.DataFim);
-                        cmdCadNotas.Parameters.AddWithValue("@tipo_acao", cadLog.TipoAcao);
-                        cmdCadNotas.Parameters.AddWithValue("@id_cadusuario", cadLog.IdCadUsuario);
-                        cmdCadNotas.Parameters.AddWithValue("@id_usermanager", cadLog.IdUserManager);
+                        cmdCadLog.Parameters.AddWithValue("@descricao", cadLog.Descricao);
+                        cmdCadLog.Parameters.AddWithValue("@data_inicio", cadLog.DataInicio);
+                        cmdCadLog.Parameters.AddWithValue("@data_fim", cadLog.DataFim);
+                        cmdCadLog.Parameters.AddWithValue("@tipo_acao", cadLog.TipoAcao);
+                        cmdCadLog.Parameters.AddWithValue("@id_cadusuario", cadLog.IdCadUsuario);
+                        cmdCadLog.Parameters.AddWithValue("@id_usermanager", cadLog.IdUserManager);
 
-                        using (NpgsqlDataReader drCadNotas = cmdCadNotas.ExecuteReader())
+                        using (NpgsqlDataReader drCadLog = cmdCadLog.ExecuteReader())
                         {
-                            if (drCadNotas.Read())
+                            if (drCadLog.Read())
                             {
                                 cadLogRetorno = new CadLog
                                 {
-                                    Id = Convert.ToInt32(drCadNotas["id"]),
-                                    Descricao = drCadNotas["descricao"].ToString(),
-                                    DataInicio = drCadNotas["data_inicio"].ToString(),
-                                    DataFim = drCadNotas["data_fim"].ToString(),
-                                    TipoAcao = drCadNotas["tipo_acao"].ToString(),
-                                    IdCadUsuario = Convert.ToInt32(drCadNotas["id_cadusuario"]),
-                                    IdUserManager = Convert.ToInt32(drCadNotas["id_usermanager"])
+                                    Id = Convert.ToInt32(drCadLog["id"]),
+                                    Descricao = drCadLog["descricao"].ToString(),
+                                    DataInicio = drCadLog["data_inicio"].ToString(),
+                                    DataFim = drCadLog["data_fim"].ToString(),
+                                    TipoAcao = drCadLog["tipo_acao"].ToString(),
+                                    IdCadUsuario = Convert.ToInt32(drCadLog["id_cadusuario"]),
+                                    IdUserManager = Convert.ToInt32(drCadLog["id_usermanager"])
                                 };
                             }
                         }
@@ -787,8 +787,8 @@ namespace PrisaZa
                         Console.WriteLine("ConexaoBanco InsertUpdateCadLog sqlUpdate SQL: " + sqlInsertUpdate);
                     }
 
-                    NpgsqlCommand cmdCadNotas = new NpgsqlCommand(sqlInsertUpdate, Conexao);
-                    NpgsqlDataReader drCadLog = cmdCadNotas.ExecuteReader();
+                    NpgsqlCommand cmdCadLog = new NpgsqlCommand(sqlInsertUpdate, Conexao);
+                    NpgsqlDataReader drCadLog = cmdCadLog.ExecuteReader();
                     if (drCadLog.HasRows)
                     {
                         while (drCadLog.Read())
@@ -1396,24 +1396,24 @@ namespace PrisaZa
             List<CadClienteContrato> listaCadCliente = new List<CadClienteContrato>();
             try
             {
-                string sqlCadUsuario = "select * from cad_cliente where habilitado=true";
-                Console.WriteLine("ConexaoBanco GetListaClientesServer sqlCadUsuario: " + sqlCadUsuario);
-                executaSQL(sqlCadUsuario);
-                NpgsqlDataReader drCadUsuario = cmd.ExecuteReader();
-                if (drCadUsuario.HasRows)
+                string sqlCadCliente = "select * from cad_cliente where habilitado=true";
+                Console.WriteLine("ConexaoBanco GetListaClientesServer sqlCadUsuario: " + sqlCadCliente);
+                executaSQL(sqlCadCliente);
+                NpgsqlDataReader drCadCliente = cmd.ExecuteReader();
+                if (drCadCliente.HasRows)
                 {
 
-                    while (drCadUsuario.Read())
+                    while (drCadCliente.Read())
                     {
                         cadCliente = new CadClienteContrato();
-                        cadCliente.id = Convert.ToInt32(drCadUsuario["id"]);
-                        cadCliente.nome = drCadUsuario["nome"].ToString();
-                        cadCliente.email = drCadUsuario["email"].ToString();
-                        cadCliente.senha = drCadUsuario["senha"].ToString();
-                        cadCliente.data_contrato = drCadUsuario["data_contrato"].ToString();
-                        cadCliente.maximo_usuarios = Convert.ToInt32(drCadUsuario["maximo_usuarios"]);
-                        cadCliente.maximo_computadores = Convert.ToInt32(drCadUsuario["maximo_computadores"]);
-                        cadCliente.database = drCadUsuario["database"].ToString();
+                        cadCliente.id = Convert.ToInt32(drCadCliente["id"]);
+                        cadCliente.nome = drCadCliente["nome"].ToString();
+                        cadCliente.email = drCadCliente["email"].ToString();
+                        cadCliente.senha = drCadCliente["senha"].ToString();
+                        cadCliente.data_contrato = drCadCliente["data_contrato"].ToString();
+                        cadCliente.maximo_usuarios = Convert.ToInt32(drCadCliente["maximo_usuarios"]);
+                        cadCliente.maximo_computadores = Convert.ToInt32(drCadCliente["maximo_computadores"]);
+                        cadCliente.database = drCadCliente["database"].ToString();
                         listaCadCliente.Add(cadCliente);
                     }
                 }
@@ -1541,18 +1541,18 @@ namespace PrisaZa
             List<CadGrupo> listaCadGrupo = new List<CadGrupo>();
             try
             {
-                string sqlCadUsuario = "select * from cad_grupo where habilitado=true";
-                Console.WriteLine("ConexaoBanco GetListaCadGrupo sqlCadUsuario: " + sqlCadUsuario);
-                executaSQL(sqlCadUsuario);
-                NpgsqlDataReader drCadUsuario = cmd.ExecuteReader();
-                if (drCadUsuario.HasRows)
+                string sqlCadGrupo = "select * from cad_grupo where habilitado=true";
+                Console.WriteLine("ConexaoBanco GetListaCadGrupo sqlCadUsuario: " + sqlCadGrupo);
+                executaSQL(sqlCadGrupo);
+                NpgsqlDataReader drCadGrupo = cmd.ExecuteReader();
+                if (drCadGrupo.HasRows)
                 {
-                    while (drCadUsuario.Read())
+                    while (drCadGrupo.Read())
                     {
                         cadGrupo = new CadGrupo();
-                        cadGrupo.id = Convert.ToInt32(drCadUsuario["id"]);
-                        cadGrupo.descricao = drCadUsuario["descricao"].ToString();
-                        cadGrupo.habilitado = (bool)drCadUsuario["habilitado"];
+                        cadGrupo.id = Convert.ToInt32(drCadGrupo["id"]);
+                        cadGrupo.descricao = drCadGrupo["descricao"].ToString();
+                        cadGrupo.habilitado = (bool)drCadGrupo["habilitado"];
                         listaCadGrupo.Add(cadGrupo);
                     }
                 }
@@ -1571,51 +1571,51 @@ namespace PrisaZa
             Util util = null;
             try
             {
-                string sqlCadUsuario = "select * from cad_informacao where idcadusuario=" + idcadusuario;
-                Console.WriteLine("ConexaoBanco GetCadInformacaoUtil sqlCadUsuario: " + sqlCadUsuario);
-                executaSQL(sqlCadUsuario);
-                NpgsqlDataReader drCadUsuario = cmd.ExecuteReader();
-                if (drCadUsuario.HasRows)
+                string sqlCadUtil = "select * from cad_informacao where idcadusuario=" + idcadusuario;
+                Console.WriteLine("ConexaoBanco GetCadInformacaoUtil sqlCadUsuario: " + sqlCadUtil);
+                executaSQL(sqlCadUtil);
+                NpgsqlDataReader drCadUtil = cmd.ExecuteReader();
+                if (drCadUtil.HasRows)
                 {
-                    while (drCadUsuario.Read())
+                    while (drCadUtil.Read())
                     {
                         // INFORMAÇÕES
                         util = new Util();
-                        util.id = Convert.ToInt32(drCadUsuario["id"]);
-                        util.nameuser = drCadUsuario["nameuser"].ToString();
-                        util.osbuildNumber = drCadUsuario["osbuildNumber"].ToString();
-                        util.osdescription = drCadUsuario["osdescription"].ToString();
-                        util.osbits = drCadUsuario["osbits"].ToString();
-                        util.pontosombra = drCadUsuario["pontosombra"].ToString();
-                        util.nomecomputador = drCadUsuario["nomecomputador"].ToString();
-                        util.memoriainstalada = drCadUsuario["memoriainstalada"].ToString();
-                        util.memoriafree = drCadUsuario["memoriafree"].ToString();
-                        util.cpuname = drCadUsuario["cpuname"].ToString();
-                        util.cputype = drCadUsuario["cputype"].ToString();
-                        util.cpulogico = drCadUsuario["cpulogico"].ToString();
-                        util.cpucores = drCadUsuario["cpucores"].ToString();
-                        util.cpupercentage = drCadUsuario["cpupercentage"].ToString();
-                        util.ippublico = drCadUsuario["ippublico"].ToString();
-                        util.redegruporede = drCadUsuario["redegrupo"].ToString();
-                        util.redeiplocal = drCadUsuario["redeiplocal"].ToString();
-                        util.redemascara = drCadUsuario["redemascara"].ToString();
-                        util.redegateway = drCadUsuario["redegateway"].ToString();
-                        util.redeserverdns = drCadUsuario["redeserverdns"].ToString();
-                        util.redemacaddress = drCadUsuario["redemacaddress"].ToString();
-                        util.idcadcliente = Convert.ToInt32(drCadUsuario["idcadcliente"]);
-                        util.idcadusuario = Convert.ToInt32(drCadUsuario["idcadusuario"]);
-                        util.idcountuser = Convert.ToInt32(drCadUsuario["idcountuser"]);
-                        util.iddiscos = Convert.ToInt32(drCadUsuario["iddiscos"]);
-                        util.idrestoreshadow = Convert.ToInt32(drCadUsuario["idrestoreshadow"]);
-                        util.anotacao = drCadUsuario["anotacao"].ToString();
-                        util.version = drCadUsuario["version"].ToString();
-                        util.rdpPorta = drCadUsuario["rdpporta"].ToString();
-                        util.tipoDispositivo = drCadUsuario["tipodispositivo"].ToString();
-                        util.marcaDispositivo = drCadUsuario["marcadispositivo"].ToString();
-                        util.modeloDispositivo = drCadUsuario["modelodispositivo"].ToString();
+                        util.id = Convert.ToInt32(drCadUtil["id"]);
+                        util.nameuser = drCadUtil["nameuser"].ToString();
+                        util.osbuildNumber = drCadUtil["osbuildNumber"].ToString();
+                        util.osdescription = drCadUtil["osdescription"].ToString();
+                        util.osbits = drCadUtil["osbits"].ToString();
+                        util.pontosombra = drCadUtil["pontosombra"].ToString();
+                        util.nomecomputador = drCadUtil["nomecomputador"].ToString();
+                        util.memoriainstalada = drCadUtil["memoriainstalada"].ToString();
+                        util.memoriafree = drCadUtil["memoriafree"].ToString();
+                        util.cpuname = drCadUtil["cpuname"].ToString();
+                        util.cputype = drCadUtil["cputype"].ToString();
+                        util.cpulogico = drCadUtil["cpulogico"].ToString();
+                        util.cpucores = drCadUtil["cpucores"].ToString();
+                        util.cpupercentage = drCadUtil["cpupercentage"].ToString();
+                        util.ippublico = drCadUtil["ippublico"].ToString();
+                        util.redegruporede = drCadUtil["redegrupo"].ToString();
+                        util.redeiplocal = drCadUtil["redeiplocal"].ToString();
+                        util.redemascara = drCadUtil["redemascara"].ToString();
+                        util.redegateway = drCadUtil["redegateway"].ToString();
+                        util.redeserverdns = drCadUtil["redeserverdns"].ToString();
+                        util.redemacaddress = drCadUtil["redemacaddress"].ToString();
+                        util.idcadcliente = Convert.ToInt32(drCadUtil["idcadcliente"]);
+                        util.idcadusuario = Convert.ToInt32(drCadUtil["idcadusuario"]);
+                        util.idcountuser = Convert.ToInt32(drCadUtil["idcountuser"]);
+                        util.iddiscos = Convert.ToInt32(drCadUtil["iddiscos"]);
+                        util.idrestoreshadow = Convert.ToInt32(drCadUtil["idrestoreshadow"]);
+                        util.anotacao = drCadUtil["anotacao"].ToString();
+                        util.version = drCadUtil["version"].ToString();
+                        util.rdpPorta = drCadUtil["rdpporta"].ToString();
+                        util.tipoDispositivo = drCadUtil["tipodispositivo"].ToString();
+                        util.marcaDispositivo = drCadUtil["marcadispositivo"].ToString();
+                        util.modeloDispositivo = drCadUtil["modelodispositivo"].ToString();
                     }
                 }
-                drCadUsuario.Close();
+                drCadUtil.Close();
             }
             catch (Exception e)
             {
