@@ -1602,27 +1602,27 @@ namespace PrisaZa
                                                 {
                                                     try
                                                     {
-                                                        ICommunicationObject callbackMOnitorViewAux = cadusuario.CallbackMonitorView as ICommunicationObject;
-                                                        if (callbackMOnitorViewAux != null)
+                                                        ICommunicationObject callbackMonitorViewAux = cadusuario.CallbackMonitorView as ICommunicationObject;
+                                                        if (callbackMonitorViewAux != null)
                                                         {
-                                                            if (callbackMOnitorViewAux.State != CommunicationState.Closed && callbackMOnitorViewAux.State != CommunicationState.Faulted)
+                                                            if (callbackMonitorViewAux.State != CommunicationState.Closed && callbackMonitorViewAux.State != CommunicationState.Faulted)
                                                             {
                                                                 try
                                                                 {
-                                                                    var closeTask = Task.Run(() => callbackMOnitorViewAux.Close());
+                                                                    var closeTask = Task.Run(() => callbackMonitorViewAux.Close());
                                                                     if (!closeTask.Wait(TimeSpan.FromSeconds(10)))
                                                                     {
-                                                                        callbackMOnitorViewAux.Abort();
+                                                                        callbackMonitorViewAux.Abort();
                                                                     }
                                                                 }
                                                                 catch
                                                                 {
-                                                                    callbackMOnitorViewAux.Abort();
+                                                                    callbackMonitorViewAux.Abort();
                                                                 }
                                                             }
                                                             else
                                                             {
-                                                                callbackMOnitorViewAux.Abort(); // Garante que está fechado
+                                                                callbackMonitorViewAux.Abort(); // Garante que está fechado
                                                             }
                                                         }
                                                     }
