@@ -1184,6 +1184,24 @@ namespace PrisaZa
                         NpgsqlCommand cmdUtilInformacao = new NpgsqlCommand(sqlInsertUpdate, Conexao);
                         cmdUtilInformacao.ExecuteNonQuery();
                     }
+                    else
+                    {
+                        //atualiza ip, rdp e rede da linha existente
+                        sqlInsertUpdate = "Update cad_informacao Set ippublico=@ippublico, rdpporta=@rdpporta, redegrupo=@redegrupo, redeiplocal=@redeiplocal"
+                                        + ", redemascara=@redemascara, redegateway=@redegateway, redeserverdns=@redeserverdns, redemacaddress=@redemacaddress where id=@id";
+                        Console.WriteLine("ConexaoBanco SQLUpdate SQL: " + database + " - " + sqlInsertUpdate);
+                        NpgsqlCommand cmdUtilInformacao = new NpgsqlCommand(sqlInsertUpdate, Conexao);
+                        cmdUtilInformacao.Parameters.AddWithValue("@ippublico", util.ippublico ?? "");
+                        cmdUtilInformacao.Parameters.AddWithValue("@rdpporta", util.rdpPorta ?? "");
+                        cmdUtilInformacao.Parameters.AddWithValue("@redegrupo", util.redegruporede ?? "");
+                        cmdUtilInformacao.Parameters.AddWithValue("@redeiplocal", util.redeiplocal ?? "");
+                        cmdUtilInformacao.Parameters.AddWithValue("@redemascara", util.redemascara ?? "");
+                        cmdUtilInformacao.Parameters.AddWithValue("@redegateway", util.redegateway ?? "");
+                        cmdUtilInformacao.Parameters.AddWithValue("@redeserverdns", util.redeserverdns ?? "");
+                        cmdUtilInformacao.Parameters.AddWithValue("@redemacaddress", util.redemacaddress ?? "");
+                        cmdUtilInformacao.Parameters.AddWithValue("@id", idPcSearch);
+                        cmdUtilInformacao.ExecuteNonQuery();
+                    }
                 }
 
             }

@@ -78,6 +78,11 @@ namespace PrisaZa.Tests
             Thread.Sleep(500);
             Assert.Equal("3390", Servidor.Escalar(Servidor.Clientes[1], "SELECT rdpporta FROM cad_informacao WHERE idcadusuario = 1 AND ippublico = '201.0.0.9'"));
             Assert.Equal(1L, Servidor.Escalar(Servidor.Clientes[1], "SELECT count(*) FROM cad_informacao"));
+
+            host.canal.UpdateUtil(2, 1, "ass1", 0, new Util { ippublico = "201.0.0.10", rdpPorta = "3391", redeiplocal = "192.168.0.10" });
+            Assert.True(Servidor.Espera(() => "201.0.0.10".Equals(Servidor.Escalar(Servidor.Clientes[1], "SELECT ippublico FROM cad_informacao WHERE idcadusuario = 1"))));
+            Assert.Equal("3391", Servidor.Escalar(Servidor.Clientes[1], "SELECT rdpporta FROM cad_informacao WHERE idcadusuario = 1"));
+            Assert.Equal(1L, Servidor.Escalar(Servidor.Clientes[1], "SELECT count(*) FROM cad_informacao"));
         }
 
         [Fact]
