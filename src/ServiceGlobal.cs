@@ -677,8 +677,7 @@ namespace PrisaZa
                 listaErroServiceRemoto = new List<string>();
                 listaErrosConexaoBanco = new List<string>();
                 ConexaoBanco conexaoBd = new ConexaoBanco();
-                bool test = conexaoBd.conecta("miviTro");
-                if (test) {
+                if (conexaoBd.conecta("miviTro")) {
                     listClienteContratoAux = conexaoBd.GetListaClientesServer();
                     if (listClienteContratoAux != null && listClienteContratoAux.Count > 0)
                     {
@@ -715,8 +714,7 @@ namespace PrisaZa
                         //limpa lista de usuario manager
                         unCadClienteContrato.listaUsuarioManagerDic = new Dictionary<int, CadUsuarioManager>();
                         ConexaoBanco conexaoBd = new ConexaoBanco();
-                        bool test = conexaoBd.conecta(unCadClienteContrato.database);
-                        if (test)
+                        if (conexaoBd.conecta(unCadClienteContrato.database))
                         {
                             List<CadUsuarioManager> listaCadUsersManager = conexaoBd.GetListaUsuarioManager();
                             foreach (CadUsuarioManager usermanag in listaCadUsersManager)
@@ -751,8 +749,7 @@ namespace PrisaZa
                     {
                         //preenche 
                         ConexaoBanco conexaoBd = new ConexaoBanco();
-                        bool test = conexaoBd.conecta(unCadClienteContrato.database);
-                        if (test)
+                        if (conexaoBd.conecta(unCadClienteContrato.database))
                         {
                             List<CadUsuarioLista> listaCadUsers = conexaoBd.GetListaUsuariosServer();
                             foreach (CadUsuarioLista user in listaCadUsers)
@@ -794,8 +791,7 @@ namespace PrisaZa
                         //preenche lista cliente database
                         ConexaoBanco conexaoBd = new ConexaoBanco();
                         //abre conexcao cliente database
-                        bool test = conexaoBd.conecta(unCadClienteContrato.database);
-                        if (test)
+                        if (conexaoBd.conecta(unCadClienteContrato.database))
                         {
                             //listagem de todos usuarios cliente
                             foreach(KeyValuePair<int, CadUsuarioLista> listaClientes in unCadClienteContrato.listaUsuariosDic)
@@ -1209,8 +1205,7 @@ namespace PrisaZa
             try
             {
                 ConexaoBanco conn = new ConexaoBanco();
-                bool test = conn.conecta(database);
-                if (test)
+                if (conn.conecta(database))
                 {
                     if (idcadusuario > 0)
                         retorno = conn.updateCadUsuarioDataIpVersao(idcadusuario, dataOnline, ipPublico, versao);
@@ -2042,8 +2037,7 @@ namespace PrisaZa
             try
             {
                 ConexaoBanco conn = new ConexaoBanco();
-                bool test = conn.conecta(database);
-                if (test)
+                if (conn.conecta(database))
                 {
                     if (util != null) idcadinformacaoutilDatabase = conn.InsertUpdateUtilInformacao(util);
                     if (conn != null) conn.fechar_conexao();
@@ -2062,8 +2056,7 @@ namespace PrisaZa
             try
             {
                 ConexaoBanco conn = new ConexaoBanco();
-                bool test = conn.conecta(database);
-                if (test)
+                if (conn.conecta(database))
                 {
                     if (idcadusuario > 0)
                         retorno = conn.UpdateCadUusuarioDataOnline(idcadusuario, dateonline);
