@@ -698,7 +698,7 @@ namespace PrisaZa
             return listClienteContratoAux;
         }
         /*
-        Preenche ListaUsuarioMErver
+        Preenche ListaUsuarioManager
         */
         public void preencheListaUsuarioManager()
         {
@@ -717,13 +717,13 @@ namespace PrisaZa
                         if (conexaoBd.conecta(unCadClienteContrato.database))
                         {
                             List<CadUsuarioManager> listaCadUsersManager = conexaoBd.GetListaUsuarioManager();
-                            foreach (CadUsuarioManager usermanag in listaCadUsersManager)
+                            foreach (CadUsuarioManager cadUsuarioManager in listaCadUsersManager)
                             {
                                 //Pertence ao banco de dados
-                                if (unCadClienteContrato.id == usermanag.idcliente)
+                                if (unCadClienteContrato.id == cadUsuarioManager.idcliente)
                                 {
-                                    usermanag.database = unCadClienteContrato.database;
-                                    unCadClienteContrato.listaUsuarioManagerDic.Add(usermanag.id, usermanag);
+                                    cadUsuarioManager.database = unCadClienteContrato.database;
+                                    unCadClienteContrato.listaUsuarioManagerDic.Add(cadUsuarioManager.id, cadUsuarioManager);
                                 }
                             }
                             if (conexaoBd != null) conexaoBd.fechar_conexao();
@@ -794,13 +794,13 @@ namespace PrisaZa
                         if (conexaoBd.conecta(unCadClienteContrato.database))
                         {
                             //listagem de todos usuarios cliente
-                            foreach(KeyValuePair<int, CadUsuarioLista> listaClientes in unCadClienteContrato.listaUsuariosDic)
+                            foreach(KeyValuePair<int, CadUsuarioLista> listaUsuarios in unCadClienteContrato.listaUsuariosDic)
                             {
                                 //verifica se eh cliente da unCadClienteContrato
-                                if(unCadClienteContrato.id ==  listaClientes.Value.idcliente && listaClientes.Value.database.Equals(unCadClienteContrato.database))
+                                if(unCadClienteContrato.id ==  listaUsuarios.Value.idcliente && listaUsuarios.Value.database.Equals(unCadClienteContrato.database))
                                 {
-                                    listaClientes.Value.utilHistoricoDb = conexaoBd.GetCadInformacaoUtil(listaClientes.Value.id);
-                                    listaClientes.Value.utilMonitor = listaClientes.Value.utilHistoricoDb;
+                                    listaUsuarios.Value.utilHistoricoDb = conexaoBd.GetCadInformacaoUtil(listaUsuarios.Value.id);
+                                    listaUsuarios.Value.utilMonitor = listaUsuarios.Value.utilHistoricoDb;
                                 }
                             }
                             if(conexaoBd != null) conexaoBd.fechar_conexao();
@@ -1234,10 +1234,10 @@ namespace PrisaZa
                     {
                         foreach (KeyValuePair<int, CadUsuarioManager> lista in clienteContrato.listaUsuarioManagerDic.ToList())
                         {
-                            CadUsuarioManager cadUserManger = lista.Value;
+                            CadUsuarioManager cadUsuarioManager = lista.Value;
                             //verifica se cadastro pertence de createrby manager 
-                            if (cadUserManger.idcliente == idcadcliente)
-                                cadusuariosManager.Add(cadUserManger);
+                            if (cadUsuarioManager.idcliente == idcadcliente)
+                                cadusuariosManager.Add(cadUsuarioManager);
                         }
                     }
                 }
@@ -1748,8 +1748,8 @@ namespace PrisaZa
 
         public static void EnviaListaCadusuario(int idcadcliente, int idcadusuario)
         {
-            CadUsuarioServer userm = null;
-            List<CadUsuarioServer> usurioManager = new List<CadUsuarioServer>();
+            CadUsuarioServer cadUsuarioServer = null;
+            List<CadUsuarioServer> listaUsuarios = new List<CadUsuarioServer>();
 
             try
             {
@@ -1764,54 +1764,54 @@ namespace PrisaZa
                             //pertence ao manager
                             if (cadusuarioTodos.idcliente == idcadcliente)
                             {
-                                userm = new CadUsuarioServer();
-                                userm.id = cadusuarioTodos.id;
-                                userm.assinatura = cadusuarioTodos.assinatura;
-                                userm.descricao = cadusuarioTodos.descricao;
-                                userm.nome = cadusuarioTodos.nome;
-                                userm.senha = cadusuarioTodos.senha;
-                                userm.grupo = cadusuarioTodos.grupo;
-                                userm.id_cadgrupo = cadusuarioTodos.id_cadgrupo;
-                                userm.tipo_adm = cadusuarioTodos.tipo_adm;
-                                userm.datainstalacao = cadusuarioTodos.datainstalacao;
-                                userm.idcliente = cadusuarioTodos.idcliente;
-                                userm.emailcliente = cadusuarioTodos.emailcliente;
-                                userm.senhacliente = cadusuarioTodos.senhacliente;
-                                userm.listaCadLembrete = cadusuarioTodos.listaCadLembrete;
-                                userm.habilitado = cadusuarioTodos.habilitado;
-                                userm.versao = cadusuarioTodos.versao;
-                                userm.ultimaDataOnline = cadusuarioTodos.ultimaDataOnline;
-                                userm.ippublico = cadusuarioTodos.ippublico;
-                                userm.speedInternet = cadusuarioTodos.speedInternet;
-                                userm.monitoramentotela = cadusuarioTodos.monitoramentotela;
-                                userm.listaMonitores = cadusuarioTodos.listaMonitores;
-                                userm.monitornumber = cadusuarioTodos.monitornumber;
-                                userm.boundScreenWidth = cadusuarioTodos.boundScreenWidth;
-                                userm.boundScreenHeight = cadusuarioTodos.boundScreenHeight;
-                                userm.statusServiceGlobal = cadusuarioTodos.statusServiceGlobal;
-                                userm.countPulsoServicoGlobal = cadusuarioTodos.countPulsoServicoGlobal;
-                                userm.statusRemoto = cadusuarioTodos.statusRemoto;
-                                userm.countPulsoRemoto = cadusuarioTodos.countPulsoRemoto;
-                                userm.statusRemotoRuning = cadusuarioTodos.statusRemotoRuning;
-                                userm.consultorUltimoRemotoRuning = cadusuarioTodos.consultorUltimoRemotoRuning;
-                                userm.dataInicioRemotoRuning = cadusuarioTodos.dataInicioRemotoRuning;
-                                userm.dataFimRemotoRuning = cadusuarioTodos.dataFimRemotoRuning;
-                                userm.consultorRemotoRuning = cadusuarioTodos.consultorRemotoRuning;
-                                userm.utilDesktop = cadusuarioTodos.utilDesktop;
-                                userm.utilHistoricoDb = null;
-                                userm.cadAnotacao = cadusuarioTodos.cadAnotacao;
+                                cadUsuarioServer = new CadUsuarioServer();
+                                cadUsuarioServer.id = cadusuarioTodos.id;
+                                cadUsuarioServer.assinatura = cadusuarioTodos.assinatura;
+                                cadUsuarioServer.descricao = cadusuarioTodos.descricao;
+                                cadUsuarioServer.nome = cadusuarioTodos.nome;
+                                cadUsuarioServer.senha = cadusuarioTodos.senha;
+                                cadUsuarioServer.grupo = cadusuarioTodos.grupo;
+                                cadUsuarioServer.id_cadgrupo = cadusuarioTodos.id_cadgrupo;
+                                cadUsuarioServer.tipo_adm = cadusuarioTodos.tipo_adm;
+                                cadUsuarioServer.datainstalacao = cadusuarioTodos.datainstalacao;
+                                cadUsuarioServer.idcliente = cadusuarioTodos.idcliente;
+                                cadUsuarioServer.emailcliente = cadusuarioTodos.emailcliente;
+                                cadUsuarioServer.senhacliente = cadusuarioTodos.senhacliente;
+                                cadUsuarioServer.listaCadLembrete = cadusuarioTodos.listaCadLembrete;
+                                cadUsuarioServer.habilitado = cadusuarioTodos.habilitado;
+                                cadUsuarioServer.versao = cadusuarioTodos.versao;
+                                cadUsuarioServer.ultimaDataOnline = cadusuarioTodos.ultimaDataOnline;
+                                cadUsuarioServer.ippublico = cadusuarioTodos.ippublico;
+                                cadUsuarioServer.speedInternet = cadusuarioTodos.speedInternet;
+                                cadUsuarioServer.monitoramentotela = cadusuarioTodos.monitoramentotela;
+                                cadUsuarioServer.listaMonitores = cadusuarioTodos.listaMonitores;
+                                cadUsuarioServer.monitornumber = cadusuarioTodos.monitornumber;
+                                cadUsuarioServer.boundScreenWidth = cadusuarioTodos.boundScreenWidth;
+                                cadUsuarioServer.boundScreenHeight = cadusuarioTodos.boundScreenHeight;
+                                cadUsuarioServer.statusServiceGlobal = cadusuarioTodos.statusServiceGlobal;
+                                cadUsuarioServer.countPulsoServicoGlobal = cadusuarioTodos.countPulsoServicoGlobal;
+                                cadUsuarioServer.statusRemoto = cadusuarioTodos.statusRemoto;
+                                cadUsuarioServer.countPulsoRemoto = cadusuarioTodos.countPulsoRemoto;
+                                cadUsuarioServer.statusRemotoRuning = cadusuarioTodos.statusRemotoRuning;
+                                cadUsuarioServer.consultorUltimoRemotoRuning = cadusuarioTodos.consultorUltimoRemotoRuning;
+                                cadUsuarioServer.dataInicioRemotoRuning = cadusuarioTodos.dataInicioRemotoRuning;
+                                cadUsuarioServer.dataFimRemotoRuning = cadusuarioTodos.dataFimRemotoRuning;
+                                cadUsuarioServer.consultorRemotoRuning = cadusuarioTodos.consultorRemotoRuning;
+                                cadUsuarioServer.utilDesktop = cadusuarioTodos.utilDesktop;
+                                cadUsuarioServer.utilHistoricoDb = null;
+                                cadUsuarioServer.cadAnotacao = cadusuarioTodos.cadAnotacao;
 
-                                usurioManager.Add(userm);
+                                listaUsuarios.Add(cadUsuarioServer);
                             }
 
                         }
                         //Envia lista para Adm - callbackglobal
                         if (cliente != null && cliente.listaUsuarioManagerDic.ContainsKey(idcadusuario))
                         {
-                            CadUsuarioManager cadusuario = cliente.listaUsuarioManagerDic[idcadusuario];
-                            if (cadusuario != null && cadusuario.id == idcadusuario && cadusuario.callback != null && ((ICommunicationObject)cadusuario.callback).State == CommunicationState.Opened)
+                            CadUsuarioManager cadusuarioManager = cliente.listaUsuarioManagerDic[idcadusuario];
+                            if (cadusuarioManager != null && cadusuarioManager.id == idcadusuario && cadusuarioManager.callback != null && ((ICommunicationObject)cadusuarioManager.callback).State == CommunicationState.Opened)
                             {
-                                cadusuario.callback.ReceiveListaTodosUsersReturn(usurioManager);
+                                cadusuarioManager.callback.ReceiveListaTodosUsersReturn(listaUsuarios);
                             }
 
                         }
