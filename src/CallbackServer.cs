@@ -375,7 +375,7 @@ namespace PrisaZa
             }
         }
 
-        public void ReturnListaProcessoInformationIndividual(int idcadUserEmitente, List<ProcessUtil> listaUsuarios)
+        public void ReturnListaProcessoInformationIndividual(int idcadUserEmitente, List<ProcessUtil> listaProcessUserPc)
         {
 
         }
